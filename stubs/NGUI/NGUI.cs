@@ -1,0 +1,175 @@
+// Stand-in for NGUI, the game's UI kit: widgets (colour, alpha, size), labels, sprites, textures,
+// panels, scroll views, the root, inputs, toggles, sliders and buttons with their event delegates.
+// A click is the OnClick message, as NGUI sends it; toggles and buttons answer it with their delegates.
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+	public Color color = Color.white;
+	public int width = 100;
+	public int height = 100;
+
+	public float alpha { get { return color.a; } set { color.a = value; } }
+}
+
+public class UILabel : UIWidget
+{
+	public string text = string.Empty;
+}
+
+public class UISprite : UIWidget
+{
+	public float fillAmount = 1f;
+}
+
+public class UITexture : UIWidget
+{
+	public Texture mainTexture;
+}
+
+public class UIPanel : MonoBehaviour
+{
+	public float alpha = 1f;
+}
+
+public class UIScrollView : MonoBehaviour
+{
+	/// <summary>Scrolls the content back to its start; there is nothing scrolled here.</summary>
+	public void ResetPosition() { }
+}
+
+public class UIRoot : MonoBehaviour
+{
+	/// <summary>The height of the UI in its own units.</summary>
+	public int activeHeight = 1080;
+}
+
+public class UICamera : MonoBehaviour
+{
+	/// <summary>The camera of the first active UICamera.</summary>
+	public static Camera mainCamera
+	{
+		get
+		{
+			UICamera ui = FindObjectsOfType<UICamera>().FirstOrDefault(c => c.enabled);
+			return ui == null ? null : ui.GetComponent<Camera>();
+		}
+	}
+}
+
+public class UIInput : MonoBehaviour
+{
+	public string value = string.Empty;
+	public UILabel label;
+}
+
+public class EventDelegate
+{
+	readonly MonoBehaviour target;
+	readonly string methodName;
+
+	public EventDelegate(MonoBehaviour target, string methodName)
+	{
+		this.target = target;
+		this.methodName = methodName;
+	}
+
+	public static void Execute(List<EventDelegate> list)
+	{
+		foreach (EventDelegate d in list.ToArray())
+			if (d.target != null) Messages.Call(d.target, d.methodName, null, false);
+	}
+}
+
+public class UIToggle : MonoBehaviour
+{
+	public static UIToggle current;
+
+	public bool startsActive;
+	public bool instantTween;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	bool isActive;
+	bool started;
+
+	/// <summary>Before Start the value is the starting one; after, a change runs onChange with current set.</summary>
+	public bool value
+	{
+		get { return started ? isActive : startsActive; }
+		set
+		{
+			if (!started)
+			{
+				startsActive = value;
+				return;
+			}
+			if (isActive == value) return;
+			isActive = value;
+			UIToggle previous = current;
+			current = this;
+			EventDelegate.Execute(onChange);
+			current = previous;
+		}
+	}
+
+	void Start()
+	{
+		isActive = startsActive;
+		started = true;
+	}
+
+	void OnClick() { value = !value; }
+}
+
+public class UIProgressBar : MonoBehaviour
+{
+	public static UIProgressBar current;
+
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	float mValue = 1f;
+
+	public float value
+	{
+		get { return mValue; }
+		set
+		{
+			float v = Mathf.Clamp01(value);
+			if (v == mValue) return;
+			mValue = v;
+			UIProgressBar previous = current;
+			current = this;
+			EventDelegate.Execute(onChange);
+			current = previous;
+		}
+	}
+}
+
+public class UISlider : UIProgressBar { }
+
+public class UIButton : MonoBehaviour
+{
+	public static UIButton current;
+
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	void OnClick()
+	{
+		UIButton previous = current;
+		current = this;
+		EventDelegate.Execute(onClick);
+		current = previous;
+	}
+}
+
+public static class NGUITools
+{
+	/// <summary>Prints the sound; there is no audio device.</summary>
+	public static void PlaySound(AudioClip clip) { PlaySound(clip, 1f); }
+
+	public static void PlaySound(AudioClip clip, float volume)
+	{
+		if (clip != null) Player.Output.WriteLine("[sound] " + clip.name);
+	}
+}
