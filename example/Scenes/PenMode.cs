@@ -1,7 +1,7 @@
 // The PenMode scene. (To be built.)
 public static class PenMode
 {
-	public static void Build() { StartScenes.Persistent(); }
+	public static void Scene() { StartScenes.Persistent(); }
 
 	public static void RegisterAssets() { }
 }

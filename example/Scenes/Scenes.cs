@@ -10,10 +10,10 @@ public static class Scenes
 		Player.RegisterScene("preloadload", StartScenes.Preload);
 		Player.RegisterScene("Landing", StartScenes.Landing);
 		Player.RegisterScene("MemoryDumpScene", () => StartScenes.MemoryDump("Landing"));
-		Player.RegisterScene("BookMode", BookMode.Build);
-		Player.RegisterScene("ToyMode", ToyMode.Build);
-		Player.RegisterScene("VRMode", VRMode.Build);
-		Player.RegisterScene("PenMode", PenMode.Build);
+		Player.RegisterScene("BookMode", BookMode.Scene);
+		Player.RegisterScene("ToyMode", ToyMode.Scene);
+		Player.RegisterScene("VRMode", VRMode.Scene);
+		Player.RegisterScene("PenMode", PenMode.Scene);
 		Player.RegisterScene("MemoryDumpScenePen", () => StartScenes.MemoryDump("PenMode"));
 		Player.RegisterScene("CoinPusher", Minigames.CoinPusher);
 		Player.RegisterScene("FruitCutter", Minigames.FruitCutter);
@@ -22,6 +22,7 @@ public static class Scenes
 
 		Resources.Register("xray on", Build.Clip("xray on"));
 		Resources.Register("xray off", Build.Clip("xray off"));
+		Creatures.RegisterAssets();
 		BookMode.RegisterAssets();
 		ToyMode.RegisterAssets();
 		VRMode.RegisterAssets();

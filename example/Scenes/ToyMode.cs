@@ -1,7 +1,7 @@
 // The ToyMode scene. (To be built.)
 public static class ToyMode
 {
-	public static void Build() { StartScenes.Persistent(); }
+	public static void Scene() { StartScenes.Persistent(); }
 
 	public static void RegisterAssets() { }
 }

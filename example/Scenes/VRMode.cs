@@ -1,7 +1,7 @@
 // The VRMode scene. (To be built.)
 public static class VRMode
 {
-	public static void Build() { StartScenes.Persistent(); }
+	public static void Scene() { StartScenes.Persistent(); }
 
 	public static void RegisterAssets() { }
 }
