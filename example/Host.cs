@@ -252,7 +252,8 @@ public class Host
 				case Renderer r: s.Append(r.enabled ? " visible" : " hidden"); break;
 				case Collider col: s.Append(col.enabled ? " collider" : " collider-off"); break;
 				case Animation a: s.Append(" anim=" + (a.isPlaying ? PlayingClip(a) : "none")); break;
-				case AudioSource a: if (a.isPlaying) s.Append(" sound=" + a.clip.name); break;
+				case AudioSource a: if (a.isPlaying) s.Append(" sound=" + a.clip.name + " volume=" + F(a.volume)); break;
+				case UITexture t: s.Append(" texture=" + (t.mainTexture == null ? "none" : t.mainTexture.name)); break;
 				case Camera cam: s.Append(" fov=" + F(cam.fieldOfView)); break;
 				case TextMesh m: s.Append(" text=\"" + m.text + "\""); break;
 			}

@@ -18,10 +18,11 @@ public static class StartScenes
 	public static void Persistent()
 	{
 		Build.Languages();
+		// AppMusic wakes first, so a second copy is gone before its music would start.
 		GameObject music = Build.Obj("AppMusic");
-		AudioSource musicSource = music.Add<AudioSource>(a => { a.clip = Build.Clip("main music", 120f); a.loop = true; a.volume = 0.8f; });
-		AudioSource soundSource = music.Add<AudioSource>();
-		music.Add<AppMusic>(m => { m.musicSouce = musicSource; m.soundSource = soundSource; m.mainMusic = musicSource.clip; });
+		AppMusic app = music.Add<AppMusic>();
+		app.musicSouce = music.Add<AudioSource>(a => { a.clip = app.mainMusic = Build.Clip("main music", 120f); a.loop = true; a.volume = 0.8f; });
+		app.soundSource = music.Add<AudioSource>(a => a.playOnAwake = false);
 
 		GameObject shortcut = Build.Obj("LanguageShortcut");
 		shortcut.layer = Build.UILayer;

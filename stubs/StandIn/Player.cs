@@ -137,6 +137,7 @@ namespace StandIn
 			{
 				b.enableCalled = true;
 				if (c is MonoBehaviour) Messages.Call(c, "OnEnable", null, false);
+				else if (!destroyQueue.Exists(d => d.at < 0f && d.target == (object)c.gameObject)) c.EngineEnable();
 			}
 		}
 

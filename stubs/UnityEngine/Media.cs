@@ -59,6 +59,11 @@ namespace UnityEngine
 			mTime = 0f;
 		}
 
+		internal override void EngineEnable()
+		{
+			if (playOnAwake) Play();
+		}
+
 		public void Pause() { playing = false; }
 
 		internal override void EngineUpdate()

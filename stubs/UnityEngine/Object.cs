@@ -223,6 +223,9 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
 
+		/// <summary>Engine components that act when they are enabled (a sound that plays on awake).</summary>
+		internal virtual void EngineEnable() { }
+
 		/// <summary>Engine components that change over time advance here once a frame.</summary>
 		internal virtual void EngineUpdate() { }
 

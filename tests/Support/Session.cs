@@ -89,7 +89,9 @@ public sealed class Session : IDisposable
 
 	public object Call(string type, string method, params object[] args)
 	{
-		return Type(type).GetMethod(method, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, args);
+		foreach (MethodInfo m in Type(type).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			if (m.Name == method && m.GetParameters().Length == args.Length) return m.Invoke(null, args);
+		throw new MissingMethodException(type, method);
 	}
 
 	public void Dispose()
