@@ -94,13 +94,13 @@ public static class StartScenes
 		landing.tapBlocker = Build.Obj("TapBlocker", ui.transform).Off();
 		Build.Box(landing.tapBlocker, 1920f, 1080f);
 
-		Options(ui.transform);
+		GameObject unlock = Purchases.LanguageUnlock(ui.transform, "LanguageUnlock").Off();
+		Options(ui.transform, unlock);
 		Purchases.Store(ui.transform);
-		Purchases.LanguageUnlock(ui.transform, "LanguageUnlock").Off();
 	}
 
-	/// <summary>The options panel: shadows, music, answered questions, language, support and the web pages.</summary>
-	static void Options(Transform ui)
+	/// <summary>The options panel: shadows, music, answered questions, language, its unlock, support and the web pages.</summary>
+	static void Options(Transform ui, GameObject languageUnlock)
 	{
 		GameObject panel = Build.Obj("Options", ui, 700f, 0f).Off();
 		Options options = panel.Add<Options>();
@@ -117,6 +117,7 @@ public static class StartScenes
 		Build.Button(panel.transform, "Contact", null, null, -300f, -300f).Add<EmailOnClick>();
 		Build.Button(panel.transform, "Website", null, null, 0f, -300f).Add<OpenURLOnTap>(o => o.url = "http://toys.example");
 		Build.Button(panel.transform, "Shop", null, null, 300f, -300f).Add<inlineURL>();
+		Build.Button(panel.transform, "UnlockLanguages", null, null, 300f, 0f).Add<AuthHideShow>(h => h.show = new[] { languageUnlock });
 		Build.Button(ui, "OpenOptions", null, null, 850f, 450f).Add<AuthHideShow>(h => h.show = new[] { panel });
 		Build.Button(panel.transform, "Close", null, null, 0f, -400f).Add<AuthHideShow>(h => h.hide = new[] { panel });
 	}

@@ -164,7 +164,25 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone { get { return request == null || request.IsCompleted; } }
+		/// <summary>
+		/// Simulated frames pass in no time, so the first poll gives a real request up to 2 s of real time
+		/// to answer (a local service answers at once; an unreachable host fails fast).
+		/// </summary>
+		public bool isDone
+		{
+			get
+			{
+				if (request == null) return true;
+				if (!waited)
+				{
+					waited = true;
+					request.Wait(TimeSpan.FromSeconds(2));
+				}
+				return request.IsCompleted;
+			}
+		}
+
+		bool waited;
 
 		public float progress { get { return isDone ? 1f : 0f; } }
 

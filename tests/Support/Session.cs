@@ -94,6 +94,13 @@ public sealed class Session : IDisposable
 		throw new MissingMethodException(type, method);
 	}
 
+	/// <summary>A component of the object at the path, to set what a user would type (dynamic).</summary>
+	public object Component(string path, string type)
+	{
+		object go = Type("Host").GetMethod("Find").Invoke(null, new object[] { path });
+		return go.GetType().GetMethod("GetComponent", System.Type.EmptyTypes).MakeGenericMethod(Type(type)).Invoke(go, null);
+	}
+
 	public void Dispose()
 	{
 		Call("UnityEngine.PlayerPrefs", "Save");
