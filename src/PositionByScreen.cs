@@ -25,20 +25,21 @@ public class PositionByScreen : MonoBehaviour
 	//----------------------------------------------------------------------------------------------
 	void Update()
 	{
-		float width = Screen.width;
-		float height = Screen.height;
-
-		// Under a UIRoot the height is its active height and the width follows the screen's
-		// aspect: activeHeight 720 on a 1080x1920 screen gives 405.
-		if (uir != null)
-		{
-			height = uir.activeHeight;
-			width = height * Screen.width / Screen.height;
-		}
-
+		Vector2 size = ScreenSize(uir);
 		Vector3 pos = transform.localPosition;
-		if (setX) pos.x = positionByX * width;
-		if (setY) pos.y = positionByY * height;
+		if (setX) pos.x = positionByX * size.x;
+		if (setY) pos.y = positionByY * size.y;
 		transform.localPosition = pos;
+	}
+
+	//----------------------------------------------------------------------------------------------
+	/// <summary>
+	/// The screen in the units of the UI: under a UIRoot the height is its active height and the
+	/// width follows the screen's aspect (activeHeight 720 on a 1080x1920 screen gives 405).
+	/// </summary>
+	public static Vector2 ScreenSize(UIRoot _uir)
+	{
+		if (_uir == null) return new Vector2(Screen.width, Screen.height);
+		return new Vector2(_uir.activeHeight * Screen.width / (float)Screen.height, _uir.activeHeight);
 	}
 }

@@ -24,14 +24,9 @@ public class ResizeByScreen : MonoBehaviour
 	//----------------------------------------------------------------------------------------------
 	void Update()
 	{
-		float width = Screen.width;
-		float height = Screen.height;
-
-		if (uir != null)
-		{
-			height = uir.activeHeight;
-			width = height * Screen.width / Screen.height;
-		}
+		Vector2 size = PositionByScreen.ScreenSize(uir);
+		float width = size.x;
+		float height = size.y;
 
 		if (widget != null)
 		{
