@@ -122,9 +122,10 @@ public static class StartScenes
 		Build.Button(panel.transform, "Close", null, null, 0f, -400f).Add<AuthHideShow>(h => h.hide = new[] { panel });
 	}
 
-	/// <summary>Frees what the last mode left and loads the scene it leads back to.</summary>
+	/// <summary>Frees what the last mode left and loads the scene it leads back to; its blank UI has the UI camera.</summary>
 	public static void MemoryDump(string next)
 	{
+		Build.UI();
 		Build.Obj("MemoryDump").Add<MemoryDumpScene>(m => m.mainSceneName = next);
 	}
 }
