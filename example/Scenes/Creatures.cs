@@ -54,7 +54,7 @@ public static class Creatures
 		GameObject go = Build.Obj(name);
 		Build.Mesh(go);
 		go.Add<Animation>();
-		go.Add<AudioSource>(a => a.clip = Build.Clip(name + " sound"));
+		go.Add<AudioSource>(a => { a.clip = Build.Clip(name + " sound"); a.playOnAwake = false; });
 		return go;
 	}
 

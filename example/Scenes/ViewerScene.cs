@@ -34,7 +34,7 @@ public static class ViewerScene
 		v.sceneBtnSprite = ModeButton(info, "Scene", go, "OnSelectScene", 150f);
 		v.modelBtnSprite_Vert = Build.Obj("ModelVert", info, -150f, -350f);
 		v.sceneBtnSprite_Vert = Build.Obj("SceneVert", info, 150f, -350f);
-		v.videoBtnSprite = new[] { Message(info, "Video", go, "OnSelectVideo", 0f, -450f).Off() };
+		v.videoBtnSprite = new[] { Message(info, "Video", go, "OnSelectVideo", 0f, -450f) };
 		Build.Button(info, "Next", v, "NextViewer", 250f, -250f);
 		Build.Button(info, "Last", v, "LastViewer", -250f, -250f);
 		Message(info, "Zoom", go, "EnlargeZoom", 0f, -250f);
@@ -65,7 +65,8 @@ public static class ViewerScene
 		GameObject pivot = Build.Obj("Pivot", go.transform, 0f, 0f, 730f);
 		pivot.Add<PositionByScreen>();
 		Build.Box(pivot, 400f, 400f, 400f);
-		Build.Obj("Placeholder", pivot.transform);
+		// The placeholder's sound volume is the base that the voice-over ducks the creatures' sounds from.
+		Build.Obj("Placeholder", pivot.transform).Add<AudioSource>();
 		v.objectPivot = pivot.transform;
 		v.joystickCreatureBottomLeft = Build.Obj("JoystickBottomLeft", go.transform, -600f, -300f).transform;
 		v.joystickCreatureTopRight = Build.Obj("JoystickTopRight", go.transform, 600f, 300f).transform;
