@@ -244,10 +244,10 @@ namespace UnityEngine.AI
 
 		public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
 
+		/// <summary>As in Unity, a stopped agent stays stopped until isStopped is cleared.</summary>
 		public bool SetDestination(Vector3 target)
 		{
 			destination = target;
-			isStopped = false;
 			return true;
 		}
 
