@@ -55,6 +55,7 @@ public class PenModeController : MonoBehaviour
 	#endregion
 
 	List<SelectedPenCreature> trackedCards = new List<SelectedPenCreature>();
+	bool focusingFood;
 
 	#region Public Methods
 
@@ -141,12 +142,30 @@ public class PenModeController : MonoBehaviour
 
 	//----------------------------------------------------------------------------------------------
 	/// <summary>
-	/// The pen is switched on before it is brought up, so its controllers are enabled when they
-	/// are activated; in AR it is hidden again until a card is tracked.
+	/// In VR the camera eases to the food, zoomed in, while the animal eats, and back after.
+	/// </summary>
+	void Update()
+	{
+		if (interactionType != InteractionType.VR || PenAnimal.penAnimalEating == focusingFood) return;
+
+		focusingFood = PenAnimal.penAnimalEating;
+
+		if (focusingFood)
+			vrController.FocusTarget(PenController.activePen.myAnimal.foodPosition.position, 0.5f);
+		else
+			vrController.ResetCamera();
+	}
+
+	//----------------------------------------------------------------------------------------------
+	/// <summary>
+	/// The pen and its GUI are switched on before the pen is brought up, so its controllers and
+	/// the caretaker are awake and enabled when they are activated; in AR they are hidden again
+	/// until a card is tracked.
 	/// </summary>
 	void EnterPen()
 	{
 		penMenus.gameObject.SetActive(false);
+		penGUI.SetActive(true);
 
 		foreach (PenParent parent in penParents)
 		{
@@ -159,7 +178,6 @@ public class PenModeController : MonoBehaviour
 		vrController.gameObject.SetActive(interactionType == InteractionType.VR);
 
 		selectedUpgardeParent.PenUpgradeFinished();
-		PenModeGUI.i.UpdateStats();
 
 		ToggleSceneAndGUI(isTracking);
 	}

@@ -26,8 +26,8 @@ public class PenParent : MonoBehaviour
 
 	//----------------------------------------------------------------------------------------------
 	/// <summary>
-	/// Brings up the pen that the saved stats call for, with the animals; also used on entering the
-	/// pen and after a release has reset it.
+	/// Brings up the pen that the saved stats call for, with the animals, and shows the stats; also
+	/// used on entering the pen and after a release has reset it.
 	/// </summary>
 	public void PenUpgradeFinished()
 	{
@@ -38,6 +38,7 @@ public class PenParent : MonoBehaviour
 
 		PenController pen = large ? largePen : smallPen;
 		pen.Activate(animal, animalMate, animalBaby);
+		PenModeGUI.i.UpdateStats();
 	}
 
 	//----------------------------------------------------------------------------------------------
