@@ -17,6 +17,10 @@ public class ARCameraController : MonoBehaviour {
 	}
 	public bool forceNoTag = false;
 
+	void Start() {
+		UpdateValues();
+	}
+
 	/// <summary>
 	/// Resets depth on and night vision off, then picks the simultaneous target limit by scene
 	/// name: Book 2, Pen and Toy 5, VR 1.

@@ -20,6 +20,7 @@ public static class BookMode
 
 		GameObject camera = Build.WorldCamera("ARCamera", new Vector3(0f, 2f, 0f)).gameObject;
 		MainController main = Build.Obj("MainController").Add<MainController>();
+		camera.Add<AudioListener>();
 		main.arCameraController = camera.Add<ARCameraController>(a =>
 		{
 			a.nightVision = camera.Add<CameraFilterPack_NightVisionFX>(n => n.enabled = false);

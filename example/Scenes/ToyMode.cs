@@ -11,6 +11,7 @@ public static class ToyMode
 	{
 		StartScenes.Persistent();
 		GameObject cam = Build.WorldCamera("ARCamera", Vector3.zero).gameObject;
+		cam.Add<AudioListener>();
 		cam.Add<ARCameraController>(a =>
 		{
 			a.nightVision = cam.Add<CameraFilterPack_NightVisionFX>(n => n.enabled = false);
