@@ -32,9 +32,15 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		/// <summary>The screen's size in pixels; the host or a test may set it (turning the phone).</summary>
-		public static int width = 1920;
-		public static int height = 1080;
+		/// <summary>The screen's size in pixels, from the setting SCREEN_SIZE (e.g. 1080x1920), else 1920x1080; a test may set it.</summary>
+		public static int width = Size(0, 1920);
+		public static int height = Size(1, 1080);
+
+		static int Size(int part, int fallback)
+		{
+			string[] size = (Environment.GetEnvironmentVariable("SCREEN_SIZE") ?? string.Empty).Split('x');
+			return size.Length == 2 && int.TryParse(size[part], out int v) ? v : fallback;
+		}
 		static ScreenOrientation mOrientation = ScreenOrientation.AutoRotation;
 
 		public static bool autorotateToPortrait = true;
