@@ -2,7 +2,8 @@
 // the cover (BookCoverCycle) cycles its prefabs, digital toy pages (DigitalToy) hold toys to focus
 // and quiz, toy mode (ToyModeController) walks the page's creature, and a tap on a tracked creature
 // opens the shared viewer. The book lies on the table (y 0); the world camera is held 2 above it,
-// looking down +Z.
+// looking down +Z. Space renders the camera into render.png (SOOPERRENDER); a carousel is laid out by
+// MakeCircle's tick.
 using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
@@ -21,6 +22,7 @@ public static class BookMode
 		GameObject camera = Build.WorldCamera("ARCamera", new Vector3(0f, 2f, 0f)).gameObject;
 		MainController main = Build.Obj("MainController").Add<MainController>();
 		camera.Add<AudioListener>();
+		camera.Add<SOOPERRENDER>();
 		main.arCameraController = camera.Add<ARCameraController>(a =>
 		{
 			a.nightVision = camera.Add<CameraFilterPack_NightVisionFX>(n => n.enabled = false);
@@ -31,7 +33,7 @@ public static class BookMode
 
 		// The menus start on; MainController's first Update shows the one that fits.
 		main.menu_Pause = Build.Obj("Pause", u);
-		Build.Text(main.menu_Pause.transform, "Hint", "PointAtBook");
+		Build.Text(main.menu_Pause.transform, "Hint", "PointAtBook").gameObject.Add<CameraDistancePrompt>();
 		Build.MessageButton(main.menu_Pause.transform, "Back", main.gameObject, "BackToMenu", -850f, 450f);
 		main.menu_Tracking = Build.Obj("Tracking", u);
 		Transform tracking = main.menu_Tracking.transform;
@@ -44,6 +46,7 @@ public static class BookMode
 		Build.Button(main.menu_Tracking_CoverArrows.transform, "Next", main, "NextCover", 850f, 0f);
 		main.menu_DigitalToy = Build.Obj("DigitalToy", u);
 		main.LanguageValidation = Purchases.LanguageUnlock(u, "LanguageValidation").Off();
+		main.LanguageValidation.Add<BlockARWhileActive>();
 		Purchases.Store(u);
 
 		TapMeBookMode tapMe = Build.Obj("TapMeBookMode").Add<TapMeBookMode>();
@@ -58,7 +61,13 @@ public static class BookMode
 			Page("Elephant", DataNode.FirstItem.Model, 0f)
 		};
 		GameObject cover = Target("Cover", 0f, 2f, false);
-		Build.Obj("Cover_TapMe", cover.transform);
+		// While the cover is tracked, its hint's hand hops between two spots.
+		Transform coverTapMe = Build.Obj("Cover_TapMe", cover.transform).transform;
+		coverTapMe.gameObject.Add<TapMeCycler>(c =>
+		{
+			c.tapMe = Build.Obj("Hand", coverTapMe);
+			c.tapTargets = new[] { Build.Obj("Left", coverTapMe, -0.5f).transform, Build.Obj("Right", coverTapMe, 0.5f).transform };
+		});
 		cover.Add<BookCoverCycle>(c =>
 		{
 			c.PrefabCycles = new[] { "Lion - Page - Toy", "Zebra - Page - Platter", "Elephant - Page - Toy" };
@@ -67,6 +76,10 @@ public static class BookMode
 		tapMe.digitalToyTapMes = new[] { Toy("Lion", -2.5f), Toy("Elephant", 2.5f) };
 
 		main.menu_Viewer = ViewerScene.Create(u, tapMe).gameObject;
+		// The creatures' stands, laid out on a helix (in name order) by the tick.
+		GameObject carousel = Build.Obj("Carousel", null, 0f, 0f, 8f);
+		foreach (string title in Creatures.Titles) Build.Obj(title, carousel.transform);
+		carousel.Add<MakeCircle>(m => m.makeCircle = true);
 		DigitalToyMenu(main.menu_DigitalToy);
 		main.toyModeController = ToyModeUI(u, main);
 	}

@@ -27,6 +27,7 @@ public static class Creatures
 			{
 				GameObject platter = Animal(title + " - Page - Platter");
 				Build.Obj("Particles", platter.transform).Add<ParticleSystem>().Play();
+				if (title == "Zebra") Burst(platter.transform);
 				return platter;
 			});
 			Build.Asset(title + " - Viewer - Toy", () =>
@@ -46,6 +47,18 @@ public static class Creatures
 				return walker;
 			});
 		}
+	}
+
+	/// <summary>
+	/// A burst (ExpressForce) that throws a rock when the platter shows and records its flight; when the
+	/// platter hides, the rock replays the recording.
+	/// </summary>
+	static void Burst(Transform platter)
+	{
+		GameObject burst = Build.Obj("Burst", platter);
+		GameObject rock = Build.Obj("Rock", burst.transform, 0f, 0.5f);
+		Build.Mesh(rock);
+		burst.Add<ExpressForce>(e => e.affected = new[] { rock.Add<Rigidbody>() });
 	}
 
 	/// <summary>A creature: a mesh, its clips and its sounds.</summary>

@@ -1,6 +1,8 @@
 // The VRMode scene: a lookout above the savanna. The gyro or an on-screen d-pad turns the camera, a
 // pinch or the slider zooms, a tap on a creature opens the shared viewer for it, and VR mode unlocks
-// by scanning the VR marker or by buying it (IAPHandler).
+// by scanning the VR marker or by buying it (IAPHandler). The savanna has its sky, terrain, water and
+// animated creatures; ten taps outside the viewer set off a secret.
+using StandIn;
 using UnityEngine;
 using Vuforia;
 
@@ -50,6 +52,9 @@ public static class VRMode
 		GyroController gyro = rig.Add<GyroController>();
 		Camera cam = Build.WorldCamera("Camera", Vector3.zero);
 		cam.transform.SetParent(rig.transform, false);
+		// The background camera keeps the zoomed camera's projection.
+		Build.Obj("Background", cam.transform).Add<Camera>().gameObject.Add<MatchCameraDimensions>(m => m.cameraToMatch = cam);
+		Savanna(rig.transform, book);
 
 		// The AR camera's VR marker: scanning it unlocks VR mode; the viewer's zoom turns it on.
 		GameObject tracking = Build.Obj("VRTracking");
@@ -59,6 +64,9 @@ public static class VRMode
 
 		Viewer viewer = ViewerScene.Create(ui.transform, book);
 		viewer.VRTrackingObject = tracking;
+		// Ten taps outside the viewer set off the particles.
+		GameObject secret = Build.Obj("SecretGesture");
+		secret.Add<SecretGesture>(g => g.ps = secret.Add<ParticleSystem>());
 
 		GameObject explore = Build.Obj("Explore", ui.transform);
 		GameObject pad = Build.Obj("DPad", explore.transform, -700f, -350f);
@@ -93,6 +101,72 @@ public static class VRMode
 		unlock.tutorialMenu = tutorial;
 		unlock.unlockAcquiredMenu = acquired;
 		unlock.destroyIfUnlocked = new[] { prompt };
+	}
+
+	/// <summary>
+	/// The savanna's life: the sky of the hour around the viewer, the terrain for the device, the water
+	/// below it, and the creatures' animations (Lion idles; Zebra runs, sped up, in real time and leaves
+	/// dust at its hooves; Elephant plays what the scene's animation events ask).
+	/// </summary>
+	static void Savanna(Transform rig, TapMeBookMode book)
+	{
+		GameObject sky = Build.Obj("Sky");
+		sky.Add<DayNightCycle>(d =>
+		{
+			d.daySky = Build.Obj("Day", sky.transform);
+			d.nightSky = Build.Obj("Night", sky.transform);
+			d.twilightSky = Build.Obj("Twilight", sky.transform);
+		});
+		sky.Add<FollowObject>(f => { f.target = rig; f.followRotation = false; });
+		sky.Add<PlayAudio>();
+
+		GameObject terrain = Build.Obj("Terrain");
+		TerrainSelector select = terrain.Add<TerrainSelector>(t =>
+		{
+			t.SuperHighDefinitionObject = Build.Obj("High", terrain.transform).Off();
+			t.low = Build.Obj("Low", terrain.transform).Off();
+		});
+		select.low.Add<Terrain>();
+		GameObject water = Build.Obj("Water");
+		Build.Mesh(water, "water");
+		water.Add<SetTHeight>(h => h.t = select.SuperHighDefinitionObject.Add<Terrain>());
+		water.Add<MaterialScroller>(m => m.scrollAmount = new Vector2(0.1f, 0f));
+		water.Add<RenderQueue>(r => r.renderQueue = 3000);
+
+		GameObject lion = book.dataNodes[0].gameObject, zebra = book.dataNodes[1].gameObject, elephant = book.dataNodes[2].gameObject;
+		lion.Add<Animation>();
+		lion.Add<AudioSource>();
+		lion.Add<AnimalIdler>(a =>
+		{
+			a.idleAnims = new[] { "idle", "look" };
+			a.roarAnim = "roar";
+			a.attackAnim = "attack";
+			a.roarSound = Build.Clip("Lion roar");
+			a.attackSound = Build.Clip("Lion attack");
+		});
+
+		// The run: a hop of 0.5 over a second.
+		AnimationCurve hop = new AnimationCurve();
+		hop.AddKey(new Keyframe(0f, 0f));
+		hop.AddKey(new Keyframe(0.5f, 0.5f));
+		hop.AddKey(new Keyframe(1f, 0f));
+		AnimationClip run = new AnimationClip { name = "run" };
+		run.SetCurve(string.Empty, typeof(Transform), "localPosition.y", hop);
+		Animation runner = zebra.Add<Animation>();
+		runner.AddClip(run, "run");
+		zebra.Add<PlayAnim>(p => p.an = runner);
+		zebra.Add<SpeedAnim>(a => { a.states = new[] { "run" }; a.speed = new[] { 2f }; });
+		zebra.Add<RealtimeAnimation>();
+		zebra.Add<AudioSource>(a => { a.clip = Build.Clip("hoofbeat", 0.2f); a.playOnAwake = false; });
+		zebra.Add<FootstepParticles>(f =>
+		{
+			f.ParticlePrefab = Player.BuildAsset(() => Build.Obj("Dust").Add<ParticleSystem>().gameObject);
+			f.SpawnTransforms = new[] { Build.Obj("FrontHooves", zebra.transform, 0f, 0f, 1f).transform, Build.Obj("HindHooves", zebra.transform, 0f, 0f, -1f).transform };
+			f.PlaySound = true;
+		});
+
+		Animation trunk = elephant.Add<Animation>();
+		elephant.Add<VRSceneAnim>(a => { a.animal = trunk; a.ps = Build.Obj("Spray", elephant.transform, 0f, 2f).Add<ParticleSystem>(); });
 	}
 
 	/// <summary>A panel with its text (inactive until a script shows it).</summary>

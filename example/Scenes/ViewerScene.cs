@@ -1,6 +1,7 @@
 // The creature viewer that the book, toy and VR scenes share, with everything its code looks up, and
 // the picture sharing prompt it uses. Its buttons reach its private methods by message
-// (SendMessageOnClick), as NGUI's message buttons do.
+// (SendMessageOnClick), as NGUI's message buttons do. Its portrait layout mirrors its texts, and its
+// drag and pinch tutorials move the creature by themselves.
 using UnityEngine;
 
 public static class ViewerScene
@@ -24,16 +25,12 @@ public static class ViewerScene
 		v.nameLabel = Build.Label(info, "Name", "", 0f, 400f);
 		v.audioButtons = new[] { Message(info, "Title", go, "OnSelectTitle", 200f, 400f) };
 		v.descriptionHeaderLabel = Build.Label(info, "Header", "", 0f, 300f);
-		GameObject scroll = Build.Obj("Description", info, 0f, 100f);
-		scroll.Add<UIPanel>();
-		scroll.Add<UIScrollView>();
-		v.descriptionLabel = Build.Label(scroll.transform, "Text");
-		Build.Box(v.descriptionLabel.gameObject, 400f, 200f);
+		v.descriptionLabel = Description(info, 100f);
 		v.audioPlaybackButton = new[] { Message(info, "Voiceover", go, "OnPlayVoiceover", -200f, 400f) };
 		v.modelBtnSprite = ModeButton(info, "Model", go, "OnSelectModel", -150f);
 		v.sceneBtnSprite = ModeButton(info, "Scene", go, "OnSelectScene", 150f);
-		v.modelBtnSprite_Vert = Build.Obj("ModelVert", info, -150f, -350f);
-		v.sceneBtnSprite_Vert = Build.Obj("SceneVert", info, 150f, -350f);
+		v.modelBtnSprite_Vert = VerticalButton(info, "ModelVert", "Model", -150f);
+		v.sceneBtnSprite_Vert = VerticalButton(info, "SceneVert", "Scene", 150f);
 		v.videoBtnSprite = new[] { Message(info, "Video", go, "OnSelectVideo", 0f, -450f) };
 		Build.Button(info, "Next", v, "NextViewer", 250f, -250f);
 		Build.Button(info, "Last", v, "LastViewer", -250f, -250f);
@@ -70,6 +67,22 @@ public static class ViewerScene
 		v.objectPivot = pivot.transform;
 		v.joystickCreatureBottomLeft = Build.Obj("JoystickBottomLeft", go.transform, -600f, -300f).transform;
 		v.joystickCreatureTopRight = Build.Obj("JoystickTopRight", go.transform, 600f, 300f).transform;
+
+		// The portrait layout's texts (parked below the screen in landscape) mirror the viewer's.
+		Transform vertical = Build.Obj("Vertical", info, -600f, -800f).transform;
+		vertical.gameObject.Add<ViewerVerticalInfoPanel>(p =>
+		{
+			p.viewer = v;
+			p.nameLabel = Build.Label(vertical, "Name", "", 0f, 200f);
+			p.descriptionHeaderLabel = Build.Label(vertical, "Header", "", 0f, 100f);
+			p.descriptionLabel = Description(vertical, 0f);
+			p.modelBtnSprite = v.modelBtnSprite_Vert.GetComponent<UISprite>();
+			p.sceneBtnSprite = v.sceneBtnSprite_Vert.GetComponent<UISprite>();
+		});
+		// The drag and pinch tutorials (made after the pivot, so that they move it last in a frame);
+		// the camera one shows while zoomed.
+		v.dragPinchTutorial = Tutorial(go.transform, "DragPinchTutorial", v);
+		v.cameraDragPinchTutorial = Tutorial(go.transform, "CameraDragPinchTutorial", v);
 		go.SetActive(false);
 
 		PictureSharing(ui);
@@ -79,6 +92,37 @@ public static class ViewerScene
 	static GameObject Message(Transform parent, string name, GameObject viewer, string message, float x, float y)
 	{
 		return Build.MessageButton(parent, name, viewer, message, x, y);
+	}
+
+	/// <summary>The description: a label in a scroll view, with a collider to drag it by.</summary>
+	static UILabel Description(Transform parent, float y)
+	{
+		GameObject scroll = Build.Obj("Description", parent, 0f, y);
+		scroll.Add<UIPanel>();
+		scroll.Add<UIScrollView>();
+		UILabel text = Build.Label(scroll.transform, "Text");
+		Build.Box(text.gameObject, 400f, 200f);
+		return text;
+	}
+
+	/// <summary>The portrait layout's Model and Scene: a sprite whose first child is its text.</summary>
+	static GameObject VerticalButton(Transform parent, string name, string text, float x)
+	{
+		GameObject b = Build.Obj(name, parent, x, -350f);
+		b.Add<UISprite>();
+		Build.Label(b.transform, "Text", text);
+		return b;
+	}
+
+	/// <summary>A tutorial that moves the creature by itself, stage by stage; stage 4 takes it to the finger.</summary>
+	static ViewerDragPinchTutorial Tutorial(Transform viewer, string name, Viewer v)
+	{
+		GameObject go = Build.Obj(name, viewer);
+		return go.Add<ViewerDragPinchTutorial>(t =>
+		{
+			t.viewer = v;
+			t.positionMatchTarget = Build.Obj("Finger", go.transform, -300f, -100f);
+		});
 	}
 
 	/// <summary>Model and Scene: a sprite whose first child is its text, placed and sized by the screen.</summary>

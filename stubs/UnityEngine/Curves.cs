@@ -20,9 +20,11 @@ namespace UnityEngine
 
     // Keys are kept sorted by time; Evaluate interpolates linearly (tangents are stored but not used)
     // and holds the first/last value outside the keyed range.
+    // Serializable (not readonly) so that Instantiate gives each copy its own keys, as Unity does.
+    [System.Serializable]
     public class AnimationCurve
     {
-        private readonly List<Keyframe> keyList = new List<Keyframe>();
+        private List<Keyframe> keyList = new List<Keyframe>();
 
         public int length => keyList.Count;
 
