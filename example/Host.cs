@@ -212,14 +212,17 @@ public class Host
 		Player.Frame();
 	}
 
-	/// <summary>A message from an outside kit or physics; the argument is read as the receiver's parameter type.</summary>
+	/// <summary>A message from an outside kit or physics; the argument is read as the receiver's parameter type ("x y" for a Vector2, a clip's name for a sound).</summary>
 	static void Send(GameObject go, string message, string arg)
 	{
 		object value = null;
 		if (arg != null)
 		{
 			Type type = go.GetComponents<MonoBehaviour>().Select(mb => Messages.ParameterType(mb.GetType(), message)).FirstOrDefault(t => t != null) ?? typeof(string);
-			value = type == typeof(string) ? arg : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+			string[] xy = arg.Split(' ');
+			if (type == typeof(Vector2)) value = new Vector2(Number(xy[0]), Number(xy[1]));
+			else if (type == typeof(AudioClip)) value = Build.Clip(arg);
+			else value = type == typeof(string) ? arg : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
 		}
 		go.SendMessage(message, value);
 		Player.Frame();
@@ -249,7 +252,12 @@ public class Host
 				case UIToggle t: s.Append(" toggle=" + (t.value ? "on" : "off")); break;
 				case UIPanel p: s.Append(" alpha=" + F(p.alpha)); break;
 				case UIInput i: s.Append(" input=\"" + i.value + "\""); break;
-				case Renderer r: s.Append(r.enabled ? " visible" : " hidden"); break;
+				case Renderer r:
+					s.Append(r.enabled ? " visible" : " hidden");
+					if (r.material.mainTextureOffset != Vector2.zero) s.Append(" offset=" + r.material.mainTextureOffset);
+					if (r.material.renderQueue != 2000) s.Append(" queue=" + r.material.renderQueue);
+					break;
+				case ParticleSystem p: s.Append(p.isPlaying ? " particles=playing" : p.isPaused ? " particles=paused" : " particles=stopped"); break;
 				case Collider col: s.Append(col.enabled ? " collider" : " collider-off"); break;
 				case Animation a: s.Append(" anim=" + (a.isPlaying ? PlayingClip(a) : "none")); break;
 				case AudioSource a: if (a.isPlaying) s.Append(" sound=" + a.clip.name + " volume=" + F(a.volume)); break;
