@@ -247,7 +247,10 @@ public static partial class PenMode
 		p.promptLabel = Build.Label(p.promptScreen.transform, "Question", "", 0f, 100f);
 	}
 
-	/// <summary>UI/Fade: the Black sprite (clear, its collider off until it fades in) and the Message label with its clips.</summary>
+	/// <summary>
+	/// UI/Fade: the Black sprite (clear, its collider off until it fades in), the Logo that fades with
+	/// it (CopyAlpha), and the Message label with its clips, which in Unity drive its ColorWrapper.
+	/// </summary>
 	static void Fade(Transform ui)
 	{
 		GameObject go = Build.Obj("Fade", ui);
@@ -255,7 +258,9 @@ public static partial class PenMode
 		GameObject black = Build.Obj("Black", go.transform);
 		f.backgroundSprite = black.Add<UISprite>(s => { s.width = 1920; s.height = 1080; s.color = Color.clear; });
 		Build.Box(black, 1920f, 1080f).enabled = false;
+		Build.Obj("Logo", go.transform).Add<UISprite>().gameObject.Add<CopyAlpha>(c => c.widget = f.backgroundSprite);
 		f.displayMessageLabel = Build.Label(go.transform, "Message");
 		f.displayMessageLabel.gameObject.Add<Animation>();
+		f.displayMessageLabel.gameObject.Add<ColorWrapper>();
 	}
 }

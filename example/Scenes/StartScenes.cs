@@ -1,6 +1,7 @@
 // The scenes of start-up and the menu: the first scene (LoadNextScene), the preloader with its
 // language picker, the landing menu with its options and purchases, and the memory dump scenes that
 // lie between the modes.
+using System.Linq;
 using UnityEngine;
 
 public static class StartScenes
@@ -63,11 +64,24 @@ public static class StartScenes
 		pre.languageOption = row.Off();
 	}
 
-	/// <summary>The landing menu: About and Main panels, the four modes, the options and the language unlock.</summary>
+	/// <summary>
+	/// The landing menu: a backdrop as wide as the screen, the logo for each orientation, the About
+	/// panel (cover and page preview in the current language, a drifting cloud), the Main panel with
+	/// the four modes (Book and Toy pulse until one is clicked), the loading screen with a fun fact,
+	/// the options and the language unlock (the screen dims behind it).
+	/// </summary>
 	public static void Landing()
 	{
 		Persistent();
 		GameObject ui = Build.UI();
+		// ScaleGraphic makes the backdrop's x scale the screen's width in UI units.
+		Build.Obj("Backdrop", ui.transform, 0f, 0f, 100f).Add<ScaleGraphic>();
+		GameObject logo = Build.Obj("Logo", ui.transform, 0f, 450f);
+		logo.Add<OrientationChangeGameObjects>(o =>
+		{
+			o.horizontalObject = new[] { Build.Obj("Landscape", logo.transform) };
+			o.verticalObject = new[] { Build.Obj("Portrait", logo.transform) };
+		});
 		GameObject panels = Build.Obj("Panels", ui.transform);
 		LandingScreen landing = panels.Add<LandingScreen>(l =>
 		{
@@ -81,29 +95,68 @@ public static class StartScenes
 		GameObject about = Build.Obj("About", panels.transform, 0f, 0f);
 		Build.Text(about.transform, "Title", "About", 0f, 400f);
 		Build.Button(about.transform, "Main", landing, "ShowMain", 0f, -400f);
+		about.Add<SocialController>();
+		// The cover art for the current language: LanguageTexture swaps "AboutCover" for "AboutCover-<language>".
+		Build.Obj("Cover", about.transform, -500f, 0f).Add<UITexture>(t => t.mainTexture = Build.Picture("AboutCover")).gameObject.Add<LanguageTexture>();
+		Pages(about.transform);
+		GameObject cloud = Build.Obj("Cloud", about.transform, 0f, 300f);
+		cloud.Add<PositionByScreen>(p => p.setY = false);
+		cloud.Add<TweenPositionByScreen>(t => { t.minX = -0.4f; t.maxX = 0.4f; t.speed = 0.1f; });
 		GameObject main = Build.Obj("Main", panels.transform, -1920f, 0f);
 		Build.Button(main.transform, "About", landing, "ShowAbout", -700f, 400f);
-		Build.Button(main.transform, "Book", landing, "StartBookMode", -450f, 0f);
-		Build.Button(main.transform, "Toy", landing, "StartToyMode", -150f, 0f);
+		PulsingButton book = Build.Button(main.transform, "Book", landing, "StartBookMode", -450f, 0f).Add<PulsingButton>(p => p.pulseColor = true);
+		book.sisterButton = Build.Button(main.transform, "Toy", landing, "StartToyMode", -150f, 0f).Add<PulsingButton>(p => { p.pulseColor = true; p.sisterButton = book; });
 		Build.Button(main.transform, "VR", landing, "StartVRMode", 150f, 0f);
 		Build.Button(main.transform, "Game", landing, "StartGameMode", 450f, 0f);
 
-		landing.loadingScreenToggle = Build.Obj("LoadingScreen", ui.transform);
-		Build.Text(landing.loadingScreenToggle.transform, "Title", "Loading");
-		landing.progressBarBook = new[] { Build.Slider(landing.loadingScreenToggle.transform, "Progress", 0f, null, null, 0f, -200f) };
+		GameObject loading = landing.loadingScreenToggle = Build.Obj("LoadingScreen", ui.transform);
+		Build.Text(loading.transform, "Title", "Loading");
+		landing.progressBarBook = new[] { Build.Slider(loading.transform, "Progress", 0f, null, null, 0f, -200f) };
+		Build.Obj("Spinner", loading.transform, 0f, -300f).Add<UISprite>().gameObject.Add<Filltweener>();
+		UILabel fact = Build.Label(loading.transform, "FunFact", "", 0f, 200f);
+		Build.Label(fact.transform, "Shadow", "", 2f, -2f).gameObject.Add<MatchLabelValue>(m => m.targetLabel = fact);
+		loading.Add<FunFactRandomizer>(f =>
+		{
+			f.funFactLabel = fact;
+			f.funFacts = new[] { "A lion's roar can be heard 8 km away.", "No two zebras have the same stripes.", "An elephant's trunk has about 40,000 muscles." };
+		});
 		landing.tapBlocker = Build.Obj("TapBlocker", ui.transform).Off();
 		Build.Box(landing.tapBlocker, 1920f, 1080f);
 
 		GameObject unlock = Purchases.LanguageUnlock(ui.transform, "LanguageUnlock").Off();
+		// A code check cut short by closing the panel leaves its input block up; opening the panel clears it.
+		unlock.Add<ToggleChildrenOnEnable>(t => t.toggleOff = new[] { unlock.GetComponent<AuthCheck>().inputBlock });
+		unlock.Add<EnableOtherOnEnable>(e => e.targetToEnable = Build.Obj("Dim", ui.transform).Off());
 		Options(ui.transform, unlock);
 		Purchases.Store(ui.transform);
 	}
 
-	/// <summary>The options panel: shadows, music, answered questions, language, its unlock, support and the web pages.</summary>
+	/// <summary>The book's page preview: the toggles Page0…Page3 show that page in the current language; page 3 comes first.</summary>
+	static void Pages(Transform about)
+	{
+		GameObject go = Build.Obj("Pages", about, 500f, 0f);
+		PagePreview preview = go.Add<PagePreview>(p =>
+		{
+			p.pages = Enumerable.Range(0, 4).Select(i => Build.Picture("page" + i + " English")).ToArray();
+			p.pages_German = Enumerable.Range(0, 4).Select(i => Build.Picture("page" + i + " German")).ToArray();
+		});
+		preview.pagePreview = Build.Mesh(Build.Obj("Preview", go.transform));
+		preview.pagePreview.gameObject.Add<AnimationPreview>();
+		for (int i = 0; i < 4; i++) Build.Toggle(go.transform, "Page" + i, preview, "ChangePage", false, -150f + 100f * i, -250f);
+	}
+
+	/// <summary>
+	/// The options panel (its opener hides while it is up): shadows, music, answered questions,
+	/// language with its flag, its unlock, support and the web pages (the shop in English only); Back
+	/// closes the options or the unlock, whichever was opened last.
+	/// </summary>
 	static void Options(Transform ui, GameObject languageUnlock)
 	{
 		GameObject panel = Build.Obj("Options", ui, 700f, 0f).Off();
 		Options options = panel.Add<Options>();
+		// The panel scrolls (send UI/Options Scroll DELTA) and starts at the top again each time it opens.
+		panel.Add<UIScrollView>();
+		panel.Add<ResetPositionOnEnable>();
 		Build.Text(panel.transform, "Title", "Options", 0f, 400f);
 		GameObject shadows = Build.Button(panel.transform, "Shadows", options, "ToggleShadows", 0f, 300f);
 		options.shadowsCheck = Build.Obj("Check", shadows.transform).Add<UISprite>();
@@ -111,14 +164,21 @@ public static class StartScenes
 		options.musicCheck = Build.Obj("Check", music.transform).Add<UISprite>();
 		options.questionCountLabel = Build.Label(panel.transform, "AnsweredNumber", "", 0f, 100f);
 		Build.Button(panel.transform, "ResetQuestions", options, "ResetQuestionCount", 0f, 0f);
-		Build.Button(panel.transform, "Language", options, "LoadLanguageScene", 0f, -100f);
+		Build.Obj("Flag", Build.Button(panel.transform, "Language", options, "LoadLanguageScene", 0f, -100f).transform).Add<UITexture>().gameObject.Add<LoadCurrentFlagTexture>();
 		Build.Button(panel.transform, "Support", options, "SupportEmail", 0f, -200f);
 		options.versionLabel = Build.Label(panel.transform, "Version", "1.0", 0f, -450f);
 		Build.Button(panel.transform, "Contact", null, null, -300f, -300f).Add<EmailOnClick>();
 		Build.Button(panel.transform, "Website", null, null, 0f, -300f).Add<OpenURLOnTap>(o => o.url = "http://toys.example");
-		Build.Button(panel.transform, "Shop", null, null, 300f, -300f).Add<inlineURL>();
-		Build.Button(panel.transform, "UnlockLanguages", null, null, 300f, 0f).Add<AuthHideShow>(h => h.show = new[] { languageUnlock });
-		Build.Button(ui, "OpenOptions", null, null, 850f, 450f).Add<AuthHideShow>(h => h.show = new[] { panel });
+		Build.Button(panel.transform, "Shop", null, null, 300f, -300f).Add<inlineURL>().gameObject.Add<HideNonEnglish>();
+		// Back closes the panel that was opened last: each opener hands it its list.
+		HideShow back = Build.Button(ui, "Back", null, null, -850f, 450f).Add<HideShow>();
+		GameObject unlock = Build.Button(panel.transform, "UnlockLanguages", null, null, 300f, 0f);
+		unlock.Add<SetHideShowValues>(v => { v.targetHideShow = back; v.HideThese = new[] { languageUnlock }; });
+		unlock.Add<AuthHideShow>(h => h.show = new[] { languageUnlock });
+		GameObject open = Build.Button(ui, "OpenOptions", null, null, 850f, 450f);
+		open.Add<SetHideShowValues>(v => { v.targetHideShow = back; v.HideThese = new[] { panel }; });
+		open.Add<AuthHideShow>(h => h.show = new[] { panel });
+		panel.Add<DisableOtherOnEnable>(d => d.targetToDisable = open);
 		Build.Button(panel.transform, "Close", null, null, 0f, -400f).Add<AuthHideShow>(h => h.hide = new[] { panel });
 	}
 

@@ -37,8 +37,15 @@ public class UIPanel : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
-	/// <summary>Scrolls the content back to its start; there is nothing scrolled here.</summary>
-	public void ResetPosition() { }
+	Vector3 start;
+
+	void Awake() { start = transform.localPosition; }
+
+	/// <summary>The mouse wheel over the view (the host's `send PATH Scroll DELTA`): the content moves up by delta.</summary>
+	public void Scroll(float delta) { transform.localPosition += new Vector3(0f, delta, 0f); }
+
+	/// <summary>Scrolls the content back to where it started.</summary>
+	public void ResetPosition() { transform.localPosition = start; }
 }
 
 public class UIRoot : MonoBehaviour
