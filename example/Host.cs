@@ -254,9 +254,13 @@ public class Host
 				case UIInput i: s.Append(" input=\"" + i.value + "\""); break;
 				case Renderer r:
 					s.Append(r.enabled ? " visible" : " hidden");
-					if (r.material.mainTextureOffset != Vector2.zero) s.Append(" offset=" + r.material.mainTextureOffset);
-					if (r.material.renderQueue != 2000) s.Append(" queue=" + r.material.renderQueue);
+					Material mat = r.sharedMaterial;
+					if (mat == null) break;
+					if (mat.mainTexture != null) s.Append(" texture=" + mat.mainTexture.name);
+					if (mat.mainTextureOffset != Vector2.zero) s.Append(" offset=" + mat.mainTextureOffset);
+					if (mat.renderQueue != 2000) s.Append(" queue=" + mat.renderQueue);
 					break;
+				case UISprite sprite: if (sprite.fillAmount != 1f) s.Append(" fill=" + F(sprite.fillAmount)); break;
 				case ParticleSystem p: s.Append(p.isPlaying ? " particles=playing" : p.isPaused ? " particles=paused" : " particles=stopped"); break;
 				case Collider col: s.Append(col.enabled ? " collider" : " collider-off"); break;
 				case Animation a: s.Append(" anim=" + (a.isPlaying ? PlayingClip(a) : "none")); break;

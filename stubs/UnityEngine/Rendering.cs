@@ -11,15 +11,18 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material sharedMaterial;
+		Material shared;
 		[NonSerialized] Material instance;
+
+		/// <summary>The renderer's own copy once it has one, else the shared material.</summary>
+		public Material sharedMaterial { get { return instance ?? shared; } set { shared = value; } }
 
 		/// <summary>Like Unity, the first use makes this renderer's own copy of the shared material.</summary>
 		public Material material
 		{
 			get
 			{
-				if (instance == null) instance = sharedMaterial == null ? new Material() : (Material)Instantiate(sharedMaterial);
+				if (instance == null) instance = shared == null ? new Material() : (Material)Instantiate(shared);
 				return instance;
 			}
 			set { instance = value; }
