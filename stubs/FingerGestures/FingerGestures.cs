@@ -34,8 +34,6 @@ public static class FingerGestures
 
 	public static void FingerDown(Vector2 pos) { if (OnFingerDown != null) OnFingerDown(0, pos); }
 
-	public static void FingerMove(Vector2 pos) { if (OnFingerMove != null) OnFingerMove(0, pos); }
-
 	public static void FingerUp(Vector2 pos, float timeHeldDown) { if (OnFingerUp != null) OnFingerUp(0, pos, timeHeldDown); }
 
 	public static void Tap(Vector2 pos)

@@ -99,15 +99,15 @@ public class UIToggle : MonoBehaviour
 	public bool instantTween;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	bool isActive;
-	bool started;
+	bool initialized;
 
 	/// <summary>Before Start the value is the starting one; after, a change runs onChange with current set.</summary>
 	public bool value
 	{
-		get { return started ? isActive : startsActive; }
+		get { return initialized ? isActive : startsActive; }
 		set
 		{
-			if (!started)
+			if (!initialized)
 			{
 				startsActive = value;
 				return;
@@ -124,7 +124,7 @@ public class UIToggle : MonoBehaviour
 	void Start()
 	{
 		isActive = startsActive;
-		started = true;
+		initialized = true;
 	}
 
 	void OnClick() { value = !value; }

@@ -36,7 +36,6 @@ namespace Prime31
 		public static event System.Action<string> consumePurchaseFailedEvent;
 
 		internal static void BillingSupported() { billingSupportedEvent?.Invoke(); }
-		internal static void BillingNotSupported(string r) { billingNotSupportedEvent?.Invoke(r); }
 		internal static void QuerySucceeded(List<GooglePurchase> p, List<GoogleSkuInfo> s) { queryInventorySucceededEvent?.Invoke(p, s); }
 		internal static void QueryFailed(string e) { queryInventoryFailedEvent?.Invoke(e); }
 		internal static void PurchaseSucceeded(GooglePurchase p) { purchaseSucceededEvent?.Invoke(p); }
@@ -48,17 +47,13 @@ namespace Prime31
 	public static class GoogleIAB
 	{
 		/// <summary>How the store answers. Unpaid always, unless a test's own call sets another answer.</summary>
-		public enum StoreAnswer { Unpaid, Cancelled, Paid, QueryFails, NotSupported }
+		public enum StoreAnswer { Unpaid, Cancelled, Paid, QueryFails }
 
 		public static StoreAnswer answer = StoreAnswer.Unpaid;
 
 		public static void init(string publicKey)
 		{
-			Player.Later(() =>
-			{
-				if (answer == StoreAnswer.NotSupported) GoogleIABManager.BillingNotSupported("billing is not available on this device");
-				else GoogleIABManager.BillingSupported();
-			});
+			Player.Later(GoogleIABManager.BillingSupported);
 		}
 
 		/// <summary>Nothing is owned; each asked product is listed without a price.</summary>

@@ -37,7 +37,6 @@ namespace UnityEngine
 		public float spatialBlend;
 		public bool playOnAwake = true;
 		public bool loop;
-		public bool mute;
 		[NonSerialized] bool playing;
 		[NonSerialized] float mTime;
 

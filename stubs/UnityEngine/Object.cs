@@ -276,8 +276,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.methodName == methodName); }
 
-		public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
-
 		public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time, -1f); }
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.AddInvoke(this, methodName, time, repeatRate); }

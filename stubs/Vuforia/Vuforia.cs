@@ -24,8 +24,6 @@ namespace Vuforia
 
 		public string TrackableName { get { return mTrackableName; } }
 
-		public Status CurrentStatus { get { return status; } }
-
 		public void RegisterTrackableEventHandler(ITrackableEventHandler handler)
 		{
 			if (!handlers.Contains(handler)) handlers.Add(handler);
