@@ -16,11 +16,9 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get; private set; }
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
-		public static int frameCount { get; private set; }
 
 		internal static void Advance(float frame)
 		{
-			frameCount++;
 			unscaledDeltaTime = frame;
 			realtimeSinceStartup += frame;
 			deltaTime = frame * timeScale;
