@@ -212,9 +212,21 @@ public class Host
 		Player.Frame();
 	}
 
+	/// <summary>The messages that the kits, the scroll view's drag and the animation events send; send carries these alone.</summary>
+	static readonly string[] Sent =
+	{
+		"TriggerNode", "SetStage", "Scroll", "PlayAudioClip", "PlaySound", "ChangeScrollAmount", "Play", "SpawnParticle", "PlayAnimation", "PlayParticle",
+		"ChangeCoinLabel", "EarnedPrize", "EarnedCoin", "ChangePrizeLabel", "CoinDropped", "HoleInOne", "NotHoleInOne", "SetScore", "SetCoins", "GameOver",
+	};
+
 	/// <summary>A message from an outside kit or physics; the argument is read as the receiver's parameter type ("x y" for a Vector2, a clip's name for a sound).</summary>
 	static void Send(GameObject go, string message, string arg)
 	{
+		if (!Sent.Contains(message))
+		{
+			Player.Output.WriteLine("send refused: " + message + " is not a message that a kit, physics or an animation event sends");
+			return;
+		}
 		object value = null;
 		if (arg != null)
 		{

@@ -71,7 +71,7 @@ public class PenModeTests
 	}
 
 	[Fact]
-	public void WithoutTheCardALockedAnimalGoesToThePurchaseWhichStaysUnpaid()
+	public void WithoutTheCardALockedAnimalGoesToThePurchaseWhichStaysUnpaid_BackLeadsToAnother()
 	{
 		using (Session s = new Session("PenMode"))
 		{
@@ -81,6 +81,9 @@ public class PenModeTests
 			Assert.True(s.IsActive("UI/PenMenus/IAP"));
 			Assert.False(s.IsActive("UI/PenMenus/IAPSuccess"));
 			Assert.Equal(false, s.Call("PenAnimalStats", "CreatureUnlocked", Enum.Parse(s.Type("PenModeController+SelectedPenCreature"), "Zebra")));
+			// Back leads to another animal.
+			s.Run("click UI/PenMenus/Back", "click UI/MainMenu/Gazelle", "click UI/PenMenus/DoYouHaveThisCard/Yes", "click UI/PenMenus/ARVR/VR", "click UI/PenMenus/Caretaker/Male", "wait 0.5");
+			Assert.True(s.IsActive("Pens/Gazelle/Small"));
 		}
 	}
 

@@ -22,6 +22,8 @@ public class PurchaseTests
 			Assert.Contains("False : com.telranix.safaribook.languageunlock", s.Run("click UI/Store/Menu/PurchaseFail/OK"));
 			Assert.False(s.IsActive("UI/Store/Menu"));
 			Assert.True(s.IsActive("UI/LanguageUnlock"));
+			// The host's send carries only what a kit sends: it can't report a purchase.
+			Assert.Contains("send refused", s.Run("send UI/Store ButtonPurchaseGood"));
 			Assert.Equal(0, s.Call("UnityEngine.PlayerPrefs", "GetInt", "isAuthorizedDevice"));
 		}
 	}

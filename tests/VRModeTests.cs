@@ -36,6 +36,9 @@ public class VRModeTests
 		Session s = new Session("VRMode");
 		Assert.True(s.IsActive("UI/Unlock"));
 		Assert.False(s.IsActive("UI/Tutorial"));
+		// The lock screen takes the taps: no creature opens behind it.
+		s.Run("wait 0.3", "tap 960 540", "tap 1400 540");
+		Assert.False(s.IsActive("UI/Viewer"));
 		Session.Contains("[sound] boop", s.Run("found VRTracking/Marker"));
 		Assert.False(s.IsActive("UI/Unlock"));
 		Assert.True(s.IsActive("UI/Unlocked"));

@@ -78,7 +78,7 @@ public static partial class PenMode
 	/// UI/MainMenu (a button per animal) and UI/PenMenus with its screens: DoYouHaveThisCard (Yes,
 	/// No), AnimalScan (the camera prompt and a scan-unlock icon per animal), Unlocked (Continue),
 	/// ARVR (AR, VR), Caretaker (Male, Female, each with its art), IAP (Buy, Restore) and IAPSuccess
-	/// (Continue). The first three screens show the animal's card.
+	/// (Continue). The first three screens show the animal's card; Back returns to the main menu.
 	/// </summary>
 	static EnterPenMenus Menus(Transform ui, PenModeController pen, PenGameSelectionScreen gameScreen)
 	{
@@ -99,6 +99,7 @@ public static partial class PenMode
 		m.IAPScreen = Screen(go, "IAP", m, "Buy", "PurchaseAnimals", "Restore", "RestoreAnimals");
 		m.IAPSuccessScreen = Screen(go, "IAPSuccess", m, "Continue", "UnlockFinished");
 		m.cardTextures = new[] { m.DoYouHaveThisCardScreen, m.AnimalScanScreen, m.UnlockedScanScreen }.Select(s => Art(s.transform, "Card", null)).ToArray();
+		Build.Button(go.transform, "Back", null, null, -850f, 450f).Add<AuthHideShow>(h => { h.hide = new[] { go }; h.show = new[] { main }; });
 		go.SetActive(false);
 		return m;
 	}

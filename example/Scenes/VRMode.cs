@@ -78,12 +78,12 @@ public static class VRMode
 		Build.Button(explore.transform, "Home", input, "GoHome", -850f, 450f);
 		look.lookAroundPrompt = Panel(explore.transform, "LookAround", "LookAround");
 
-		GameObject tutorial = Panel(ui.transform, "Tutorial", "VRTutorial");
+		GameObject tutorial = Panel(ui.transform, "Tutorial", "VRTutorial", true);
 		Build.Button(tutorial.transform, "OK", null, null, 0f, -300f).Add<AuthHideShow>(h => h.hide = new[] { tutorial });
-		GameObject prompt = Panel(ui.transform, "Unlock", "VRLocked");
+		GameObject prompt = Panel(ui.transform, "Unlock", "VRLocked", true);
 		Build.Button(prompt.transform, "Buy", unlock, "BuyVRMode", -200f, -300f);
 		Build.Button(prompt.transform, "Restore", unlock, "RestorePurchases", 200f, -300f);
-		GameObject acquired = Panel(ui.transform, "Unlocked", "VRUnlocked");
+		GameObject acquired = Panel(ui.transform, "Unlocked", "VRUnlocked", true);
 		Build.Button(acquired.transform, "OK", unlock, "DestroyPurchaseScreens", 0f, -300f)
 			.Add<AuthHideShow>(h => { h.hide = new[] { acquired }; h.show = new[] { tutorial }; });
 
@@ -169,10 +169,11 @@ public static class VRMode
 		elephant.Add<VRSceneAnim>(a => { a.animal = trunk; a.ps = Build.Obj("Spray", elephant.transform, 0f, 2f).Add<ParticleSystem>(); });
 	}
 
-	/// <summary>A panel with its text (inactive until a script shows it).</summary>
-	static GameObject Panel(Transform parent, string name, string key)
+	/// <summary>A panel with its text (inactive until a script shows it); a full-screen one blocks taps to the world behind it.</summary>
+	static GameObject Panel(Transform parent, string name, string key, bool fullScreen = false)
 	{
 		GameObject panel = Build.Obj(name, parent).Off();
+		if (fullScreen) Build.Box(panel, 1920f, 1080f);
 		Build.Text(panel.transform, "Text", key);
 		return panel;
 	}
