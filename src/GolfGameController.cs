@@ -92,6 +92,7 @@ public class GolfGameController : MonoBehaviour
 
 	public void BackToMenu ()
 	{
+		Physics.gravity = new Vector3 (0.0f, -9.81f, 0.0f);
 		Application.LoadLevel ("MemoryDumpScenePen");
 	}
 

@@ -174,6 +174,9 @@ public class MinigameTests
 			Assert.Contains("[scene] GolfGame", again);
 			Assert.Contains("text=\"5\"", s.Show("UI/GameOver/Coins"));
 			Assert.Equal(55f, Coins(s));
+
+			s.Run("click UI/GameOver/NewLevel", "wait 1", "click UI/Intro/DismissIntro", "click UI/HUD/Pause", "click UI/Pause/BackToMenu", "wait 1");
+			Assert.Equal(-9.81f, ((dynamic)s.Get("UnityEngine.Physics", "gravity")).y);
 		}
 	}
 
