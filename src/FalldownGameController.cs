@@ -51,7 +51,8 @@ public class FalldownGameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// timeScale persists across scene loads, so it is reset before leaving a paused game.
+	/// timeScale persists across scene loads, so it is reset before leaving a paused game (here and
+	/// in Restart).
 	/// </summary>
 	void BackToMenu()
 	{	
@@ -61,6 +62,7 @@ public class FalldownGameController : MonoBehaviour
 
 	void Restart()
 	{
+		Time.timeScale = 1f;
 		Application.LoadLevel("FalldownGame");
 	}
 	

@@ -205,6 +205,9 @@ public class MinigameTests
 			Assert.Contains("text=\"You now have 3 coins!\"", s.Show("UI/GameOver/CoinsGained"));
 			Assert.Equal(true, s.Get("PenGameSelectionScreen", "achievementEarned"));
 			Assert.Contains("[scene] FalldownGame", s.Run("click UI/GameOver/Restart"));
+
+			s.Run("wait 1", "click UI/HUD/Pause", "click UI/Pause/Restart", "wait 1", "click UI/Intro/DismissIntro", "wait 0.5");
+			Assert.Contains("pos=(0.0, 1000.0", s.Show("UI/Intro"));
 		}
 	}
 

@@ -105,7 +105,7 @@ public static class Minigames
 		f.coinBurstPosition = Build.Obj("CoinBurstPoint", hud.transform, 800f, 400f).transform;
 		f.coinBurst = Player.BuildAsset(() => Build.Obj("CoinBurst"));
 		f.introScreen = Panel(ui.transform, "Intro", 0f, go, "DismissIntro");
-		f.pauseScreen = Panel(ui.transform, "Pause", 0f, go, "UnPause", "BackToMenu").Off();
+		f.pauseScreen = Panel(ui.transform, "Pause", 0f, go, "UnPause", "Restart", "BackToMenu").Off();
 		f.gameOverScreen = Panel(ui.transform, "GameOver", 1000f, go, "Restart", "BackToMenu");
 		f.gameOverCoinLabel = Build.Label(f.gameOverScreen.transform, "Coins", "", 0f, 100f);
 		f.totalCoinsLabel = Build.Label(f.gameOverScreen.transform, "CoinsGained", "", 0f, 0f);
