@@ -61,7 +61,7 @@ public class MinigameTests
 			s.Run("send CoinPusher EarnedCoin", "send CoinPusher ChangeCoinLabel 1", "send CoinPusher ChangeCoinLabel 0");
 			Assert.True(s.IsActive("UI/GameOver"));
 			Assert.Contains("text=\"1\"", s.Show("UI/GameOver/CoinsDropped"));
-			Assert.Contains("text=\"-29\"", s.Show("UI/GameOver/NetChange"));
+			Assert.Contains("text=\"1\"", s.Show("UI/GameOver/PrizesDropped"));
 			Assert.Contains("text=\"1\"", s.Show("UI/GameOver/Bonus"));
 			Assert.Equal(0f, Coins(s));
 		}

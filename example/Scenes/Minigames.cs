@@ -21,7 +21,7 @@ public static class Minigames
 		c.prizeLabel = Build.Label(hud.transform, "Prize", "", 800f, 450f);
 		c.gameOverScreen = Panel(ui.transform, "GameOver", 0f, go, "PlayAgain", "QuitNoMenu").Off();
 		c.gameOverCoinsDropped = Build.Label(c.gameOverScreen.transform, "CoinsDropped", "", 0f, 200f);
-		c.gameOverPrizesDropped = Build.Label(c.gameOverScreen.transform, "NetChange", "", 0f, 100f);
+		c.gameOverPrizesDropped = Build.Label(c.gameOverScreen.transform, "PrizesDropped", "", 0f, 100f);
 		c.gameOverBonusCoins = Build.Label(c.gameOverScreen.transform, "Bonus", "", 0f, 0f);
 		c.prizeAnimationArray = new GameObject[3];
 		for (int i = 0; i < 3; i++) c.prizeAnimationArray[i] = Build.Obj("Prize" + i, null, 2f * i - 2f, 2f).Off();
