@@ -57,13 +57,15 @@ public class CoinPusherController : MonoBehaviour
 
 	void ChangeCoinLabel(int _newValue)
 	{
-		// Zero coins opens the game-over screen before the values below are updated.
+		currentCoins = _newValue;
+
+		// Zero coins opens the game-over screen, with the new count, before the labels below are
+		// updated.
 		if (_newValue == 0)
 		{
 			GameOver();
 		}
 
-		currentCoins = _newValue;
 		coinLabel.text = currentCoins.ToString();
 
 		// Starting at 30, a value of 25 shows a red "-5" and 35 shows a green "+5". Zero change

@@ -62,7 +62,7 @@ public class MinigameTests
 			Assert.True(s.IsActive("UI/GameOver"));
 			Assert.Contains("text=\"1\"", s.Show("UI/GameOver/CoinsDropped"));
 			Assert.Contains("text=\"1\"", s.Show("UI/GameOver/PrizesDropped"));
-			Assert.Contains("text=\"1\"", s.Show("UI/GameOver/Bonus"));
+			Assert.Contains("text=\"0\"", s.Show("UI/GameOver/Bonus"));
 			Assert.Equal(0f, Coins(s));
 		}
 	}
