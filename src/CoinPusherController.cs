@@ -143,7 +143,8 @@ public class CoinPusherController : MonoBehaviour
 		yield return new WaitForSeconds(.5f);
 		iTween.ScaleTo(prizeAnimationArray[_index], iTween.Hash("scale", Vector3.one * .001f, "time", .5f, "isLocal", true));
 
-		// Deactivated as soon as the shrink starts.
+		// Deactivated once the shrink has run.
+		yield return new WaitForSeconds(.5f);
 		prizeAnimationArray[_index].SetActive(false);
 	}
 
