@@ -43,6 +43,7 @@ public class GolfGameController : MonoBehaviour
 
 			yield return null;
 		}
+		screen.transform.localPosition = end;
 	}
 
 	public void GameOver ()
