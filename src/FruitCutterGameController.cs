@@ -79,10 +79,10 @@ public class FruitCutterGameController : MonoBehaviour {
 				if (hitObject.name.ToUpper().Contains("BOMB")) {
 					Instantiate(explosionPrefab, hitObject.transform.position, Quaternion.identity);
 					Destroy(hitObject);
-					sceneController.GameOver();
+					if (isPlaying) sceneController.GameOver();
 					gameCamera.gameObject.AddComponent<NinjaShakeObject>();
 					// After a bomb, slicing stops, but the rest of this frame's hits are still
-					// handled.
+					// handled; a second bomb among them does not end the game again.
 					isPlaying = false;
 				} else {
 					GrantPoints(hitObject.transform.position);
