@@ -10,6 +10,7 @@ public class FadeToBlackPanel : MonoBehaviour
 
 	public UIWidget backgroundSprite;
 	public UILabel displayMessageLabel;
+	Coroutine displaying;
 
 	void Awake()
 	{
@@ -58,7 +59,8 @@ public class FadeToBlackPanel : MonoBehaviour
 		displayMessageLabel.text = _message;
 
 		displayMessageLabel.GetComponent<Animation>().Stop();
-		StartCoroutine(DisplayingText(_time));
+		if (displaying != null) StopCoroutine(displaying);
+		displaying = StartCoroutine(DisplayingText(_time));
 
 		return (
 			displayMessageLabel.GetComponent<Animation>()["Caretaker_Notification_In"].length
