@@ -142,8 +142,8 @@ public class PenReleaseAnimation : MonoBehaviour
 		yield return new WaitForSeconds(0.25f);
 
 		mateAnimal.GetComponent<Animation>().Play("run");
-		// The mate heads to the main animal's outside point but faces its own mate point.
-		iTween.MoveTo(mateAnimal, iTween.Hash("position", walkToPosition_OutsideGate_Main.position, "time", runTime, "easetype", iTween.EaseType.linear));
+		// The mate runs to, and faces, its own outside point.
+		iTween.MoveTo(mateAnimal, iTween.Hash("position", walkToPosition_OutsideGate_Mate.position, "time", runTime, "easetype", iTween.EaseType.linear));
 		mateAnimal.transform.LookAt(walkToPosition_OutsideGate_Mate.position, Vector3.up);
 		if (babyAdded)
 		{
