@@ -40,6 +40,8 @@ public class DTQuestions : MonoBehaviour
     public static List<QA> answeredQuestions;
 
     static QA activeQuestion = null;
+    static string activeCategory;
+    static int activeIndex;
 
     /// <summary>
     /// Set true to display the win panel
@@ -211,12 +213,23 @@ public class DTQuestions : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds to the list in memory only; the file record for this question was already written when
-    /// it was shown.
+    /// Adds the question to the list in memory and appends its record to the file.
     /// </summary>
     public static void SelectGoodAnswer()
     {
         content.SetActive(false);
+        if (activeQuestion != null)
+        {
+            FileStream stream = File.Open(SAVED_QUESTIONS_PATH, FileMode.Append);
+            BinaryWriter writer = new BinaryWriter(stream);
+            var categoryChars = activeCategory.ToCharArray();
+            writer.Write(categoryChars.Length);
+            writer.Write(categoryChars);
+            writer.Write(activeIndex);
+            writer.Flush();
+            writer.Close();
+            stream.Close();
+        }
         // Adds null if no question is active, for example after the already-answered path in
         // SetQuestion.
         answeredQuestions.Add(activeQuestion);
@@ -247,19 +260,6 @@ public class DTQuestions : MonoBehaviour
     /// </summary>
     public static void SetQuestion(string category, int index)
     {
-        // The record is written before the category and index are checked and before the
-        // already-answered check. So every call, including an invalid or repeated one, adds a
-        // record that Awake will later treat as answered.
-        FileStream stream = File.Open(SAVED_QUESTIONS_PATH, FileMode.Append);
-        BinaryWriter writer = new BinaryWriter(stream);
-        var categoryChars = category.ToCharArray();
-        writer.Write(categoryChars.Length);
-        writer.Write(categoryChars);
-        writer.Write(index);
-        writer.Flush();
-        writer.Close();
-        stream.Close();
-
         if (!questions.ContainsKey(category))
         {
             Debug.Log(string.Format("Question Category '{0}' not found.", category));
@@ -275,6 +275,8 @@ public class DTQuestions : MonoBehaviour
 
         QA newQ = qCategory[index];
         activeQuestion = newQ;
+        activeCategory = category;
+        activeIndex = index;
 
         // activeQuestion is set above and then cleared here, so Good/Bad answer calls do nothing
         // useful for a question that was already answered.

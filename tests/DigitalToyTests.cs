@@ -78,11 +78,12 @@ public class DigitalToyTests
 	}
 
 	[Fact]
-	public void AnAskedQuestionIsSavedReadBackAsAnsweredAndCountedInOptions()
+	public void AnAnsweredQuestionIsSavedReadBackAsAnsweredAndCountedInOptions()
 	{
 		using (Session s = BookModeTests.Book())
 		{
-			s.Run("found LionToy", "tap LionToy", "wait 2", "click " + Menu + "Lock1");
+			s.Run("found LionToy", "tap LionToy", "wait 2", "click " + Menu + "Lock0", "click " + Menu + "Lock1");
+			s.Run("click " + Content + "A" + Enumerable.Range(0, 4).First(i => s.Show(Content + "A" + i + "/Label").Contains(") A Protector")));
 			using (Session again = s.Restart("BookMode"))
 			{
 				again.Run("wait 3", "found LionToy", "tap LionToy", "wait 2");
@@ -93,7 +94,7 @@ public class DigitalToyTests
 				using (Session landing = again.Restart("Landing"))
 				{
 					landing.Run("wait 3", "click UI/OpenOptions");
-					Assert.Contains("[ff0000]2\"", landing.Show("UI/Options/AnsweredNumber"));
+					Assert.Contains("[ff0000]1\"", landing.Show("UI/Options/AnsweredNumber"));
 				}
 			}
 		}
