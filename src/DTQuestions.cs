@@ -156,22 +156,29 @@ public class DTQuestions : MonoBehaviour
         FileStream stream = File.Open(SAVED_QUESTIONS_PATH, FileMode.OpenOrCreate);
         BinaryReader reader = new BinaryReader(stream);
         // Reads records until the end of the file. A truncated final record makes ReadInt32 throw,
-        // and an unknown category or index throws on the lookup, so Awake stops partway and does
-        // not reach the closes.
-        while (stream.Position < stream.Length)
+        // so Awake stops partway, and the file is still closed; a record of an unknown category or
+        // index is skipped.
+        try
         {
-            //Try to find question
-            var categoryLength = reader.ReadInt32();
-            var category = new string(reader.ReadChars(categoryLength));
-            var index = reader.ReadInt32();
+            while (stream.Position < stream.Length)
+            {
+                //Try to find question
+                var categoryLength = reader.ReadInt32();
+                var category = new string(reader.ReadChars(categoryLength));
+                var index = reader.ReadInt32();
 
-            // The stored object reference is what later Contains calls compare against, so
-            // answered state depends on the table staying in the same order.
-            var question = questions[category][index];
-            answeredQuestions.Add(question);
+                // The stored object reference is what later Contains calls compare against, so
+                // answered state depends on the table staying in the same order.
+                if (!questions.ContainsKey(category) || index < 0 || index >= questions[category].Length) continue;
+                var question = questions[category][index];
+                answeredQuestions.Add(question);
+            }
         }
-        reader.Close();
-        stream.Close();
+        finally
+        {
+            reader.Close();
+            stream.Close();
+        }
     }
 
     void Update()

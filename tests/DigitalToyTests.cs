@@ -82,6 +82,8 @@ public class DigitalToyTests
 	{
 		using (Session s = BookModeTests.Book())
 		{
+			// A record of a question that the table does not hold is skipped on the next start.
+			using (var w = new System.IO.BinaryWriter(System.IO.File.Create(s.DataPath + "/saved.q"))) { w.Write(7); w.Write("Cheetah".ToCharArray()); w.Write(0); }
 			s.Run("found LionToy", "tap LionToy", "wait 2", "click " + Menu + "Lock0", "click " + Menu + "Lock1");
 			s.Run("click " + Content + "A" + Enumerable.Range(0, 4).First(i => s.Show(Content + "A" + i + "/Label").Contains(") A Protector")));
 			using (Session again = s.Restart("BookMode"))
@@ -94,7 +96,7 @@ public class DigitalToyTests
 				using (Session landing = again.Restart("Landing"))
 				{
 					landing.Run("wait 3", "click UI/OpenOptions");
-					Assert.Contains("[ff0000]1\"", landing.Show("UI/Options/AnsweredNumber"));
+					Assert.Contains("[ff0000]2\"", landing.Show("UI/Options/AnsweredNumber"));
 				}
 			}
 		}
