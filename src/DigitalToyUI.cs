@@ -79,6 +79,7 @@ public class DigitalToyUI : MonoBehaviour {
 	IEnumerator coSetGroundFrame(DigitalToy dt) {
 		if(FocusedToy != null) {
 			Debug.Log("Why.");
+			isDoingMagic = false;
 			yield break;
 		}
 		FocusedToy = dt;
