@@ -123,7 +123,7 @@ public class DigitalToy : MonoBehaviour, ITrackableEventHandler
         cullChamberLid = cullChamber.Find("innerLid");
         cullChamberFloor = cullChamber.Find("innerFloor");
 
-        // The floor is only a carrier, so its own mesh is hidden.
+        // The floor is only a carrier, so its own mesh is hidden, and showing the toy leaves it so.
         cullChamberFloor.GetComponent<Renderer>().enabled = false;
         // Reparenting the creature onto the floor makes it sink and rise with the floor's local
         // position.
@@ -223,7 +223,7 @@ public class DigitalToy : MonoBehaviour, ITrackableEventHandler
     {
         foreach (Renderer r in rends)
         {
-            if (r != null)
+            if (r != null && r.transform != cullChamberFloor)
             {
                 r.enabled = true;
             }
@@ -273,7 +273,7 @@ public class DigitalToy : MonoBehaviour, ITrackableEventHandler
 
         foreach (Renderer r in rends)
         {
-            if (r != null)
+            if (r != null && r.transform != cullChamberFloor)
             {
                 r.enabled = true;
             }
@@ -324,9 +324,9 @@ public class DigitalToy : MonoBehaviour, ITrackableEventHandler
         }
 
         if(activeToys == null) { activeToys = new List<DigitalToy>();}
-        // Add runs on every found event, so the list only stays free of duplicates if a lost event
-        // comes between two found events.
-        activeToys.Add(this);
+        // Found fires again as the status moves between detected and tracked, so the toy is added
+        // only once.
+        if(!activeToys.Contains(this)) activeToys.Add(this);
         mToy.SetActive(true);
         hideChild.SetActive(true);
         

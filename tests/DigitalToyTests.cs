@@ -14,6 +14,7 @@ public class DigitalToyTests
 		{
 			s.Run("found LionToy", "found ElephantToy");
 			Assert.True(s.IsActive("UI/DigitalToy"));
+			Assert.Contains("innerFloor: active hidden", s.Show("LionToy/CullChamber/innerFloor"));
 			Assert.False(s.IsActive("UI/Tracking"));
 			Assert.Contains("[sound] toy up", s.Run("tap LionToy", "wait 2"));
 			Assert.Contains("text=\"Lion\"", s.Show(Menu + "Selected"));
@@ -32,7 +33,11 @@ public class DigitalToyTests
 			Assert.Contains("[sound] toy down", s.Run("click " + Menu + "Solo/ShowAll", "wait 2"));
 			Assert.Contains("text=\"Tap a toy to play with it.\"", s.Show(Menu + "Selected"));
 			Assert.Contains("scale=(1.0, 1.0, 1.0)", s.Show("ElephantToy/CullChamber/innerFloor/Child"));
+			Assert.Contains("innerFloor: active hidden", s.Show("ElephantToy/CullChamber/innerFloor"));
 			Assert.False(s.IsActive("LionToy/Ground"));
+
+			s.Run("found ElephantToy", "lost ElephantToy", "lost LionToy", "wait 0.1");
+			Assert.True(s.IsActive("UI/Pause"));
 		}
 	}
 
