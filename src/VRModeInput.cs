@@ -27,9 +27,13 @@ public class VRModeInput : MonoBehaviour {
 	}
 
 	void Start () {
-		// Subscribed in Start and never removed.
+		// Subscribed in Start and removed in OnDestroy.
 		FingerGestures.OnPinchMove +=new FingerGestures.PinchMoveEventHandler(OnPinch);
 		ToggleTapObjects(true);
+	}
+
+	void OnDestroy () {
+		FingerGestures.OnPinchMove -= OnPinch;
 	}
 
 	public void GoHome()

@@ -181,6 +181,7 @@ public class VRModeTests
 			Assert.True(s.IsActive("UI/Explore"));
 			Assert.True(s.IsActive("VRCamera"));
 			Session.Matches(@"\[scene\] MemoryDumpScene[\s\S]*\[scene\] Landing", s.Run("click UI/Explore/Home", "wait 1"));
+			Assert.Null(s.Get("FingerGestures", "OnPinchMove"));
 		}
 	}
 
