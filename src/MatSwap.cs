@@ -13,7 +13,7 @@ public class MatSwap : MonoBehaviour {
 		// The first skinned mesh in the children is used, and its material at that moment becomes
 		// the original to restore.
 		rend = GetComponentInChildren<SkinnedMeshRenderer>();
-		originalMaterial = rend.material;
+		if ( rend != null ) originalMaterial = rend.material;
 	}
 
 	//-------------------------------------------------------------------------------------------------------------
