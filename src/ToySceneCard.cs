@@ -7,7 +7,8 @@ public class ToySceneCard : MonoBehaviour, Vuforia.ITrackableEventHandler {
 	{
 		get
 		{
-			// True while any card is tracked; the list is static and shared by all cards.
+			// True while any card is tracked; the list is static and shared by all cards, and a
+			// destroyed card leaves it.
 			return trackedCards.Count > 0;
 		}
 	}
@@ -54,6 +55,11 @@ public class ToySceneCard : MonoBehaviour, Vuforia.ITrackableEventHandler {
 		{
             trackableBehaviour.RegisterTrackableEventHandler (this);
 		}
+	}
+
+	void OnDestroy()
+	{
+		trackedCards.Remove(this);
 	}
 
 	void Update()

@@ -37,6 +37,9 @@ public class ToyModeTests
 			s.Run("click UI/Viewer/Close", "lost LionCard");
 			Assert.DoesNotContain("Lion - Page - Platter", s.Run("list"));
 			Assert.Contains("LionCard: active collider-off", s.Show("LionCard"));
+
+			s.Run("click UI/Back", "wait 1", "click UI/Panels/Main/Toy", "wait 2", "click UI/Tutorial/Close");
+			Assert.DoesNotContain("error", s.Run("found LionCard", "click UI/GUI/Content/ResetAnimation"));
 		}
 	}
 
