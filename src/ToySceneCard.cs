@@ -114,6 +114,8 @@ public class ToySceneCard : MonoBehaviour, Vuforia.ITrackableEventHandler {
 			trackedCards.Add(this);
 		}
 		
+		// A move between detected, tracked and extended tracked keeps the spawned platter.
+		if(isTracking) return;
 		isTracking = true;
 		
 		UpdateTracking();
