@@ -104,13 +104,13 @@ public class ToySceneController : MonoBehaviour
 			if (CheckUI()) return;
 
 			RaycastHit[] allHits = Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition));
+			System.Array.Sort(allHits, (a, b) => a.distance.CompareTo(b.distance));
 			foreach (RaycastHit hit2 in allHits)
 			{
 				if (hit2.collider.GetComponent<ToySceneCard>())
 				{
 					hit2.collider.GetComponent<ToySceneCard>().OnTap();
-					// Only the first matching hit along the ray is tapped; RaycastAll does not
-					// sort its hits by distance.
+					// Only the first matching hit along the ray, the nearest, is tapped.
 					break;
 				}
 				else if (hit2.collider.GetComponent<ToySceneToyPlatform>())
