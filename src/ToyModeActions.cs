@@ -59,6 +59,8 @@ public class ToyModeActions : MonoBehaviour
         transform.LookAt(_point, Vector3.up);
 
         myAgent.SetDestination(_point);
+        // A walk resumes an agent that Stop left stopped.
+        myAgent.isStopped = false;
         GetComponent<Animation>().CrossFade(walkAnimation);
     }
 
