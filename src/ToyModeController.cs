@@ -88,13 +88,14 @@ public class ToyModeController : MonoBehaviour
         
 		roarAttackButtons.SetActive(toysActive);
         toyParent.SetActive(toysActive);
+		activeToy = null;
 		if (toysActive && knownTrackers.Count>0)
 		{
 			currentData = knownTrackers[0];
 			foreach(ToyModeActions toy in toys)
 			{
 				// The creature is picked by matching its GameObject name to the node title; if
-				// nothing matches, every toy is hidden and activeToy keeps its old value.
+				// nothing matches, every toy is hidden and activeToy stays null.
 				if (currentData.title == toy.name)
 				{
 					activeToy = toy;
