@@ -161,6 +161,8 @@ public class ToyModeController : MonoBehaviour
 		// destroyed food.
 		if (feedRoutine != null) StopCoroutine(feedRoutine);
 		if (spawnedFood != null) Destroy(spawnedFood);
+		// A creature left eating with its food gone goes back to idle.
+		if (feedToy != null && feedToy.currentState == ToyModeActions.ToyState.Eating) feedToy.currentState = ToyModeActions.ToyState.Idle;
 	}
 
     private IEnumerator FeedAnimalRoutine()
