@@ -388,11 +388,14 @@ public class DataNode : MonoBehaviour,ITrackableEventHandler {
         }
 
         // watchedPrefab is set only by the Model or Scene branch, so a node starting with Video
-        // has none and fails here.
-        watchedPrefab.transform.position = transform.position;
-        watchedPrefab.transform.rotation = transform.rotation;
-        watchedPrefab.transform.parent = transform;
-        watchedPrefab.transform.localScale = Vector3.one * activeToyPlatterStartScale;
+        // has none to place.
+        if (watchedPrefab)
+        {
+            watchedPrefab.transform.position = transform.position;
+            watchedPrefab.transform.rotation = transform.rotation;
+            watchedPrefab.transform.parent = transform;
+            watchedPrefab.transform.localScale = Vector3.one * activeToyPlatterStartScale;
+        }
 
         AddListeners();
 

@@ -39,6 +39,11 @@ public class BookModeTests
 			Assert.NotSame(platter, s.Call("Host", "Find", "Zebra/Zebra - Page - Platter(Clone)"));
 
 			Assert.Equal("", s.Run("tap 960 900"));
+
+			// A page that starts with its video spawns nothing, but is tracked and opens the viewer.
+			((dynamic)s.Component("Elephant", "DataNode")).startWith = (dynamic)System.Enum.Parse(s.Type("DataNode+FirstItem"), "Video");
+			Assert.DoesNotContain("error", s.Run("found Elephant"));
+			Assert.Contains("[sound] Elephant name", s.Run("tap Elephant"));
 		}
 	}
 
