@@ -432,6 +432,10 @@ public class DataNode : MonoBehaviour,ITrackableEventHandler {
         {
             return;
         }
+        if (!watchedPrefab)
+        {
+            return;
+        }
         float screenRatio = -delta.x / Screen.width;
         // Pages rotate twice as fast per drag as the cover does.
         screenRatio *= 2;
@@ -446,7 +450,7 @@ public class DataNode : MonoBehaviour,ITrackableEventHandler {
         }       
 
         // Pinch can fire for a page whose prefab was destroyed by another page, so the reference
-        // is checked; drag does not check.
+        // is checked, as in drag.
         if (!watchedPrefab)
         {
             return;
