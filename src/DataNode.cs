@@ -600,7 +600,8 @@ public class DataNode : MonoBehaviour,ITrackableEventHandler {
 
     /// <summary>
     /// Hides or shows a prefab without destroying it: animations freeze at speed 0, renderers,
-    /// scripts and colliders toggle, sound and particles pause and resume.
+    /// scripts and colliders toggle (inactive ones too, so a prefab hidden by toy mode is shown
+    /// again when it comes back), sound and particles pause and resume.
     /// </summary>
     private void SetChild(GameObject obj, bool value)
     {
@@ -618,7 +619,7 @@ public class DataNode : MonoBehaviour,ITrackableEventHandler {
             childActiveDirectory[obj] = value;
         }
 
-        var animations = obj.GetComponentsInChildren<Animation>();
+        var animations = obj.GetComponentsInChildren<Animation>(true);
         foreach (var animation in animations)
         {
             foreach (AnimationState anim in animation)
@@ -626,17 +627,17 @@ public class DataNode : MonoBehaviour,ITrackableEventHandler {
                 anim.speed = (value) ? 1 : 0;
             }
         }
-        var renderers = obj.GetComponentsInChildren<Renderer>();
+        var renderers = obj.GetComponentsInChildren<Renderer>(true);
         foreach (var renderer in renderers)
         {
             renderer.enabled = value;
         }
-        var scripts = obj.GetComponentsInChildren<MonoBehaviour>();
+        var scripts = obj.GetComponentsInChildren<MonoBehaviour>(true);
         foreach (var script in scripts)
         {
             script.enabled = value;
         }
-        var colliders = obj.GetComponentsInChildren<Collider>();
+        var colliders = obj.GetComponentsInChildren<Collider>(true);
         foreach (var collider in colliders)
         {
             collider.enabled = value;

@@ -60,6 +60,10 @@ public class BookModeTests
 			Assert.Contains(LionToy + ": active visible", s.Show(LionToy));
 			Assert.Contains("Elephant - Page - Toy", s.Run("found Elephant"));
 			Assert.Contains("no object at " + LionToy, s.Show(LionToy));
+
+			// Found again while toy mode hid it: it shows once toy mode is off.
+			s.Run("lost Elephant", "click UI/ToyMode/Toggles/On", "found Elephant", "click UI/ToyMode/Toggles/Off");
+			Assert.Contains(": active visible", s.Show("Elephant/Elephant - Page - Toy(Clone)"));
 		}
 	}
 
