@@ -612,6 +612,11 @@ public class DataNode : MonoBehaviour,ITrackableEventHandler {
 
         if (!childActiveDirectory.ContainsKey(obj))
         {
+            // Entries of prefabs destroyed since are dropped before a new one is added.
+            foreach (GameObject dead in new List<GameObject>(childActiveDirectory.Keys))
+            {
+                if (dead == null) childActiveDirectory.Remove(dead);
+            }
             childActiveDirectory.Add(obj, value);
         }
         else
