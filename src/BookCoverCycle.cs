@@ -206,9 +206,10 @@ public class BookCoverCycle : MonoBehaviour,ITrackableEventHandler
 
         Stop();
 
-        // Unlike the found path this has no null check, so ToyModeController.instance must exist
-        // when the cover is lost.
-        ToyModeController.instance.TrackingCover(false);
+        if (ToyModeController.instance != null)
+        {
+            ToyModeController.instance.TrackingCover(false);
+        }
 
         FingerGestures.OnPinchMove -= HandleFingerGesturesOnPinchMove;
         FingerGestures.OnDragMove -= HandleFingerGesturesOnDragMove;
