@@ -221,6 +221,12 @@ public class BookCoverCycle : MonoBehaviour,ITrackableEventHandler
 
 
     }
+    private void OnDestroy()
+    {
+        FingerGestures.OnPinchMove -= HandleFingerGesturesOnPinchMove;
+        FingerGestures.OnDragMove -= HandleFingerGesturesOnDragMove;
+    }
+
     private void HandleFingerGesturesOnDragMove(Vector2 fingerPos, Vector2 delta)
     {
         // Dragging left rotates positively; the angle scales with the drag as a fraction of screen
