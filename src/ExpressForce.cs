@@ -21,6 +21,7 @@ public class ExpressForce : MonoBehaviour
         // A new clip on each enable. The curves are not reset, though, so a second run keeps the
         // first run's keys, and its times start from the first run's start time.
         clip = new AnimationClip();
+        clip.legacy = true;
 
         foreach (Rigidbody rigid in affected)
         {
@@ -73,8 +74,8 @@ public class ExpressForce : MonoBehaviour
         clip.SetCurve(string.Empty, typeof(Transform), "localRotation.z", curveRZ);
         clip.SetCurve(string.Empty, typeof(Transform), "localRotation.w", curveRW);
 
-        // SetCurve on a clip created at run time needs the legacy Animation component, which is
-        // why one is added here.
+        // SetCurve on a clip created at run time needs a legacy clip and the legacy Animation
+        // component, which is why one is added here.
         affected[0].gameObject.AddComponent<Animation>().AddClip(clip, "anim");
 
         // The Rigidbody is removed so physics stops fighting the animation playback.

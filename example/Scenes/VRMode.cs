@@ -150,7 +150,7 @@ public static class VRMode
 		hop.AddKey(new Keyframe(0f, 0f));
 		hop.AddKey(new Keyframe(0.5f, 0.5f));
 		hop.AddKey(new Keyframe(1f, 0f));
-		AnimationClip run = new AnimationClip { name = "run" };
+		AnimationClip run = new AnimationClip { name = "run", legacy = true };
 		run.SetCurve(string.Empty, typeof(Transform), "localPosition.y", hop);
 		Animation runner = zebra.Add<Animation>();
 		runner.AddClip(run, "run");

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's audio, legacy animation, particles and navigation: plain state over
 // simulated time. A sound plays for its clip's length (and is printed); an animation clip plays for its
-// length (a blank 1 s clip where none was added) and replays its curves on the transform.
+// length (a blank 1 s clip where none was added) and replays its curves on the transform; as in Unity at
+// run time, SetCurve sets curves only on a clip marked legacy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -79,14 +80,15 @@ namespace UnityEngine
 	{
 		internal readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
 		float mLength = 1f;
+		public bool legacy;
 
 		/// <summary>A recorded clip lasts until its last key; a blank one lasts a second.</summary>
 		public float length { get { return curves.Count == 0 ? mLength : curves.Values.Max(c => c.LastTime); } set { mLength = value; } }
 
-		/// <summary>Only curves on the clip's own object (empty path) of the Transform are replayed.</summary>
+		/// <summary>Only curves on the clip's own object (empty path) of the Transform are replayed; a clip that is not legacy takes none.</summary>
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
 		{
-			if (relativePath == string.Empty && type == typeof(Transform)) curves[propertyName] = curve;
+			if (legacy && relativePath == string.Empty && type == typeof(Transform)) curves[propertyName] = curve;
 		}
 
 		public void SampleAnimation(GameObject go, float time)
