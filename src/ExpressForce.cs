@@ -18,10 +18,14 @@ public class ExpressForce : MonoBehaviour
 
     private void OnEnable()
     {
-        // A new clip on each enable. The curves are not reset, though, so a second run keeps the
-        // first run's keys, and its times start from the first run's start time.
+        // A new clip and new curves on each enable, timed from this run's start; the first body
+        // is freed from the last replay.
         clip = new AnimationClip();
         clip.legacy = true;
+        startTime = 0f;
+        curveX = new AnimationCurve(); curveY = new AnimationCurve(); curveZ = new AnimationCurve();
+        curveRX = new AnimationCurve(); curveRY = new AnimationCurve(); curveRZ = new AnimationCurve(); curveRW = new AnimationCurve();
+        affected[0].isKinematic = false;
 
         foreach (Rigidbody rigid in affected)
         {
@@ -75,11 +79,12 @@ public class ExpressForce : MonoBehaviour
         clip.SetCurve(string.Empty, typeof(Transform), "localRotation.w", curveRW);
 
         // SetCurve on a clip created at run time needs a legacy clip and the legacy Animation
-        // component, which is why one is added here.
-        affected[0].gameObject.AddComponent<Animation>().AddClip(clip, "anim");
+        // component, which is why one is added here (once).
+        if (!affected[0].GetComponent<Animation>()) affected[0].gameObject.AddComponent<Animation>();
+        affected[0].GetComponent<Animation>().AddClip(clip, "anim");
 
-        // The Rigidbody is removed so physics stops fighting the animation playback.
-        Destroy(affected[0].gameObject.GetComponent<Rigidbody>());
+        // The Rigidbody is made kinematic so physics stops fighting the animation playback.
+        affected[0].isKinematic = true;
         affected[0].GetComponent<Animation>().Play("anim");
     }
 }

@@ -47,6 +47,8 @@ public class SceneEffectTests
 			Session.Contains("hidden anim=anim pos=(0.0, 12.8, 0.0)", s.Show(Rock));
 			s.Run("wait 1");
 			Session.Contains("anim=none pos=(0.0, 15.8, 0.0)", s.Show(Rock));
+			s.Run("found Zebra", "wait 0.5", "lost Zebra", "wait 0.25");
+			Session.Contains("hidden anim=anim pos=(0.0, 10.7, 0.0)", s.Show(Rock));
 
 			string render = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "render.png");
 			s.Run("key Space", "wait 0.1");
