@@ -760,6 +760,8 @@ public class Viewer : MonoBehaviour {
 
     void ResetZoom()
     {
+        // Unzoomed, the mode to return to is the one shown now.
+        if (!zoomActive) backToModel = modelActive;
         zoomActive = false;
         FingerGestures.OnDragMove -= OnFingerDragMove;
         draggingCreature = false;

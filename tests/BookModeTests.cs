@@ -213,6 +213,8 @@ public class BookModeTests
 			Assert.Contains("text=\"Lion\"", s.Show(Info + "Name"));
 			s.Run("click " + Info + "Next");
 			Assert.Contains("text=\"Zebra\"", s.Show(Info + "Name"));
+			s.Run("click " + Info + "Model", "click " + Info + "Next");
+			Assert.True(s.IsActive(Pivot + "Elephant - Viewer - Toy(Clone)"));
 		}
 	}
 }
