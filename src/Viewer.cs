@@ -390,6 +390,8 @@ public class Viewer : MonoBehaviour {
             }
         }       
     }
+    // Each button's scale before its first pulse, so a pulse cut off by a disable is not the next base.
+    private Dictionary<GameObject, float> pulseStartScales = new Dictionary<GameObject, float>();
     /// <summary>
     /// This coroutine never ends; a new one starts on each enable, and the previous ones stop when
     /// the object is disabled.
@@ -400,7 +402,8 @@ public class Viewer : MonoBehaviour {
         if (sprite == null) sprite = go.GetComponentInChildren<UISprite>();
         float start = Time.realtimeSinceStartup;
         float pi = Mathf.PI;
-        float startScale = go.transform.localScale.x;
+        if (!pulseStartScales.ContainsKey(go)) pulseStartScales.Add(go, go.transform.localScale.x);
+        float startScale = pulseStartScales[go];
         while (true)
         {
             if (GetComponent<AudioSource>().isPlaying)
