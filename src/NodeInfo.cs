@@ -31,8 +31,7 @@ public class NodeInfo {
         WWW www = new WWW(filePath);
         float startTime = Time.realtimeSinceStartup;
 
-        // Busy-waits on the main thread. After 5 s it only logs, and it keeps logging every pass
-        // without leaving the loop.
+        // Busy-waits on the main thread, and gives up as on an error after 5 s.
         while (!www.isDone)
         {
             if (www.error != null)
@@ -43,6 +42,7 @@ public class NodeInfo {
             if (Time.realtimeSinceStartup - startTime > 5)
             {
                 Debug.Log("timed out");
+                return;
             }
         }
         StringReader reader = new StringReader(www.text);
@@ -71,8 +71,9 @@ public class NodeInfo {
                         nodes.Add(currentCat, new Dictionary<string, string>());
                     }
                 }
-                // For a duplicate subcategory, the first definition is kept.
-                if(wholeSplit[1] != string.Empty && !nodes[currentCat].ContainsKey(wholeSplit[1]))
+                // For a duplicate subcategory, the first definition is kept; a line without all
+                // three fields (a blank one too) adds none.
+                if(wholeSplit.Length > 2 && wholeSplit[1] != string.Empty && !nodes[currentCat].ContainsKey(wholeSplit[1]))
                 {
                     nodes[currentCat].Add(wholeSplit[1], wholeSplit[2]);
                     
