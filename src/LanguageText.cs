@@ -79,8 +79,6 @@ public class LanguageText : MonoBehaviour {
 			t.RefreshText();
 		});
 
-		// Raises the event without a null check, so at least one subscriber must exist whenever
-		// labels are refreshed.
-		OnTextRefreshed();
+		if ( OnTextRefreshed != null ) OnTextRefreshed();
 	}
 }
