@@ -11,8 +11,8 @@ public class SendMessageOnClick : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		// GetKey is true on every frame the key is held, so the message can be sent repeatedly.
-		if (TriggerOnEscape && Input.GetKey(KeyCode.Escape))
+		// GetKeyDown is true only on the frame the key goes down, so a held key sends once.
+		if (TriggerOnEscape && Input.GetKeyDown(KeyCode.Escape))
 		{
 			OnClick();
 		}

@@ -83,7 +83,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		static bool held, down, up;
-		static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get; private set; }
@@ -95,8 +94,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-
-		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
 
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
@@ -119,7 +116,6 @@ namespace UnityEngine
 		/// <summary>A key held for the next frame.</summary>
 		public static void PressKey(KeyCode key)
 		{
-			keysHeld.Add(key);
 			keysDown.Add(key);
 		}
 
@@ -127,7 +123,6 @@ namespace UnityEngine
 		{
 			down = up = false;
 			keysDown.Clear();
-			keysHeld.Clear();
 		}
 	}
 
