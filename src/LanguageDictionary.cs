@@ -84,8 +84,8 @@ public class LanguageDictionary : MonoBehaviour
 	void Start () 
 	{
 		// A second copy made by reloading a scene destroys itself, so only one loader survives
-		// across scenes.
-		if(isReady)
+		// across scenes, even while the first is still loading.
+		if(isReady || translations != null)
 		{
 			Destroy(gameObject);
 			//cancel out 2nd instantiations.
