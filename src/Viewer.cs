@@ -247,10 +247,9 @@ public class Viewer : MonoBehaviour {
     {
         FingerGestures.OnDragBegin += HandleFingerGesturesOnDragBegin;
         FingerGestures.OnPinchBegin += HandleFingerGesturesOnPinchBegin;
-        // These lambdas can't be removed in OnDisable, so each enable adds another handler; they
-        // only unsubscribe the move handlers, so repeating them is harmless.
-        FingerGestures.OnDragEnd += (a) => FingerGestures.OnDragMove -= OnFingerDragMove;
-        FingerGestures.OnPinchEnd += (a, b) => FingerGestures.OnPinchMove -= OnPinchMove;
+        // The end handlers unsubscribe the move handlers; they are removed again in OnDisable.
+        FingerGestures.OnDragEnd += HandleFingerGesturesOnDragEnd;
+        FingerGestures.OnPinchEnd += HandleFingerGesturesOnPinchEnd;
 
         foreach (GameObject go in audioPlaybackButton)
             StartCoroutine(PulseAudioButton(go));
@@ -263,7 +262,19 @@ public class Viewer : MonoBehaviour {
         FingerGestures.OnPinchMove -= OnPinchMove;
         FingerGestures.OnDragBegin -= HandleFingerGesturesOnDragBegin;
         FingerGestures.OnPinchBegin -= HandleFingerGesturesOnPinchBegin;
+        FingerGestures.OnDragEnd -= HandleFingerGesturesOnDragEnd;
+        FingerGestures.OnPinchEnd -= HandleFingerGesturesOnPinchEnd;
         if (AppMusic.i) AppMusic.i.SetVolume(1);
+    }
+
+    void HandleFingerGesturesOnDragEnd(Vector2 fingerPos)
+    {
+        FingerGestures.OnDragMove -= OnFingerDragMove;
+    }
+
+    void HandleFingerGesturesOnPinchEnd(Vector2 fingerPos1, Vector2 fingerPos2)
+    {
+        FingerGestures.OnPinchMove -= OnPinchMove;
     }
 
     void HandleFingerGesturesOnPinchBegin(Vector2 fingerPos1, Vector2 fingerPos2)
